@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using Selmevik.Web.Base.ActionTrail;
+using Selmevik.Web.Base.Configs;
+using System.Web;
+using System.Web.Script.Serialization;
+using Selmevik.Common.Authorization;
+
+namespace Selmevik.Web.Base.Helpers.General
+{
+    public class PluginConfigurationHelper
+    {
+        /// <summary>
+        /// Turns a CodeBase URI into a local path. Host is set only for UNC shares, which need
+        /// LocalPath to keep the server part.
+        /// </summary>
+        public static string GetAssemblyFilePath(string codeBase)
+        {
+            UriBuilder uri = new UriBuilder(codeBase);
+
+            return Uri.UnescapeDataString(!string.IsNullOrEmpty(uri.Host) ? uri.Uri.LocalPath : uri.Path);
+        }
+
+        /// <summary>
+        /// Prefers "&lt;assembly&gt;.&lt;client&gt;.&lt;env&gt;.config" when that file exists. Both
+        /// parts are lowercased, and the environment has "_" and "-" removed, so "Pre_Prod" becomes
+        /// "preprod".
+        /// </summary>
+        public static string GetConfigFilePath(string codeBase)
+        {
+            string configPath = string.Format("{0}.config", GetAssemblyFilePath(codeBase));
+
+            if (System.Web.HttpContext.Current != null
+                && System.Web.HttpContext.Current.Application["SelmevikClient"] != null
+                && System.Web.HttpContext.Current.Application["ApplicationEnvironment"] != null)
+            {
+                string configPathWithClientAndEnvd = string.Format("{0}.{1}.{2}.config", GetAssemblyFilePath(codeBase),
+                    System.Web.HttpContext.Current.Application["SelmevikClient"].ToString().ToLower(),
+                    System.Web.HttpContext.Current.Application["ApplicationEnvironment"].ToString().ToLower().Replace("_", string.Empty).Replace("-", string.Empty));
+
+                if (File.Exists(configPathWithClientAndEnvd))
+                {
+                    configPath = configPathWithClientAndEnvd;
+                }
+            }
+
+            return configPath;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Selmevik.Web.Base.Configs;
+using System.Collections.Generic;
+using System.Web.Routing;
+
+namespace Selmevik.Web.Base.Interfaces
+{
+    /// <summary>
+    /// Implementations need a public parameterless constructor, since the loader creates them with
+    /// Activator.
+    /// </summary>
+    public interface IPluginFileLoader
+    {
+        List<CssFile> FetchCssFileNames(RouteData routeData);
+
+        List<JavscriptFile> FetchJavascriptFileNames(RouteData routeData);
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Web;
+
+namespace Selmevik.Web.Plugin.HCP.Provisioning
+{
+    [Serializable]
+    public class SessionSelmevikServiceKey
+    {
+        public string ServiceName { get; set; }
+        public string ProvisioningDescriptionID { get; set; }
+        /// <summary>
+        /// Comparison ignores case on both fields. Throws if either field is null on this or the
+        /// other key.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            SessionSelmevikServiceKey key = obj as SessionSelmevikServiceKey;
+            if (key == null)
+            {
+                return false;
+            }
+            return key.ProvisioningDescriptionID.ToLower() == ProvisioningDescriptionID.ToLower() && key.ServiceName.ToLower() == ServiceName.ToLower();
+        }
+        /// <summary>
+        /// Hashes the raw strings, so keys differing only in case compare equal but can hash
+        /// differently; dictionary lookups may then miss.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return ProvisioningDescriptionID.GetHashCode() ^ ServiceName.GetHashCode();
+        }
+
+
+    }
+}
