@@ -68,6 +68,11 @@ namespace Selmevik.ActionTrail.Base
 
             string condition = this.PropertyName + " " + this.Operator + " ";
 
+            if (this.HasNoValue())
+            {
+                return condition.TrimEnd();
+            }
+
             if (this.Operator.ToUpperInvariant() == "IN" || this.Operator.ToUpperInvariant() == "NOT IN")
             {
                 if (this.Values == null || this.Values.Length == 0)
@@ -114,6 +119,11 @@ namespace Selmevik.ActionTrail.Base
         {
             List<T> list = new List<T>();
 
+            if (this.HasNoValue())
+            {
+                return list;
+            }
+
             if (this.Values != null && this.Values.Length > 0)
             {
                 list.AddRange(
@@ -147,6 +157,15 @@ namespace Selmevik.ActionTrail.Base
             {
                 throw new ApplicationException("Operator " + this.Operator + " is not supported.");
             }
+        }
+
+        /// <summary>
+        /// IS NULL and IS NOT NULL compare with no value, so they take no parameter.
+        /// </summary>
+        private bool HasNoValue()
+        {
+            return string.Equals(this.Operator, SqlOperator.IsNull, StringComparison.OrdinalIgnoreCase) ||
+                string.Equals(this.Operator, SqlOperator.NotNull, StringComparison.OrdinalIgnoreCase);
         }
 
         private string GetParamName(int? index = null)
