@@ -9,9 +9,9 @@ using System.Web;
 using Selmevik.Web.Base.ActionTrail;
 using Selmevik.Web.Base.Configs;
 using Selmevik.Web.Base.Helpers.Extensions;
-using Microsoft.Practices.ServiceLocation;
 using System.Web.Caching;
 using System.Web.Routing;
+using Route = System.Web.Routing.Route;
 
 namespace Selmevik.Web.Base.Helpers.General
 {
@@ -85,7 +85,7 @@ namespace Selmevik.Web.Base.Helpers.General
             // Becomes true once any partial matched, even when every match was then hidden by a
             // theme filter, so true does not mean the list grew.
             var localPartials = false;
-            foreach (var controllerViewData in partialsConfigList)
+            foreach (ControllerViewData controllerViewData in partialsConfigList)
             {
                 // Controller and view accept an exact match or "*". Area is ignored for plugin
                 // config files, since a plugin's file applies to every area. Comparisons are
@@ -182,13 +182,13 @@ namespace Selmevik.Web.Base.Helpers.General
             // Unlike partials and master pages, breadcrumb matching has no "*" wildcard;
             // controller, action and area (when not a plugin file) must match exactly. Only the
             // first matching entry is used, because the method returns after it.
-            foreach (var breadCrumbControllerViewData in breadCrumbConfigList)
+            foreach (BreadCrumbControllerViewData breadCrumbControllerViewData in breadCrumbConfigList)
             {
                 if ((string.Compare(breadCrumbControllerViewData.Controller, controller) == 0) &&
                     (string.Compare(breadCrumbControllerViewData.Action, action) == 0) &&
                     (isPluginConfigFile || string.Compare(breadCrumbControllerViewData.Area, area) == 0))
                 {
-                    foreach (var breadCrumb in breadCrumbControllerViewData)
+                    foreach (BreadCrumbItem breadCrumb in breadCrumbControllerViewData)
                     {
                         var showInTheme = true;
                         if (!string.IsNullOrEmpty(breadCrumb.ShowInThemes))
@@ -261,7 +261,7 @@ namespace Selmevik.Web.Base.Helpers.General
                                     }
                                 }
                             }
-                            breadCrumbList.Add(new BreadCrumbItems(breadCrumb.ResourceKey, breadCrumb.Action, routeValuesCopy));
+                            breadCrumbList.Add(new BreadCrumbItems(breadCrumb.ResourceKey, breadCrumb.Action, routeValuesCopy, false));
                         }
                     }
                     // The last breadcrumb added is the current page and is marked active.
@@ -286,7 +286,7 @@ namespace Selmevik.Web.Base.Helpers.General
         /// <param name="location" out="string">The location of the master page</param>
         public static bool PopulateMasterPageLocation(MasterPageLocationsList masterPageLocationList, string controller, string action, string area, bool isPluginConfigFile, out string location)
         {
-            foreach (var masterPageLocation in masterPageLocationList)
+            foreach (MasterPageLocation masterPageLocation in masterPageLocationList)
             {
                 // The first entry in list order that fits wins, so more specific entries must come
                 // before wildcard ones. Accepted patterns are view+controller, "*"+controller,
