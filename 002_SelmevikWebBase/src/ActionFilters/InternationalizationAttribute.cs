@@ -25,7 +25,7 @@ namespace Selmevik.Web.Base.ActionFilters
             // later Default entries are ignored.
             var language = new string[] { "en", "US" };
 
-            foreach (var lang in AppConfig.Instance.LanguagesList)
+            foreach (Language lang in AppConfig.Instance.LanguagesList)
             {
                 if (lang.Default)
                 {

@@ -7,8 +7,6 @@ namespace Selmevik.Web.Base.Authorization
     using System.Web.Mvc;
     using Selmevik.Common.Authorization;
     using Selmevik.Web.Base.Configs;
-    using Selmevik.Web.Base.WebBaseConfiguration;
-    using Microsoft.Practices.ServiceLocation;
     using Microsoft.Practices.Unity;
 
     /// <summary>
@@ -53,7 +51,8 @@ namespace Selmevik.Web.Base.Authorization
         {
             // The container reference is read once here, so this instance keeps the container it
             // had when first created.
-            this.unity = SelmevikConfigurationManager.UnityContainer;
+            Selmevik.ActionTrail.Base.ConfigurationManager.Instance.Initialize();
+            this.unity = Selmevik.ActionTrail.Base.ConfigurationManager.Instance.UnityContainer;
         }
 
         /// <summary>

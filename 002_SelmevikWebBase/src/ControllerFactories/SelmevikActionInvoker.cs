@@ -13,6 +13,7 @@ using System.Web.Mvc;
 using System.Web.Routing;
 using System.Web.Security;
 using RouteData = Selmevik.Web.Base.Configs.RouteData;
+using Route = System.Web.Routing.Route;
 
 namespace Selmevik.Web.Base.ControllerFactories
 {

@@ -1,6 +1,7 @@
 using Selmevik.Web.Base.Configs;
 using System.Collections.Generic;
 using System.Web.Routing;
+using RouteData = System.Web.Routing.RouteData;
 
 namespace Selmevik.Web.Base.Interfaces
 {

@@ -6,6 +6,7 @@ using System.Configuration;
 using Selmevik.ActionTrail.Logging;
 using Selmevik.Web.Base.ActionTrail;
 using System.Web.Routing;
+using RouteData = System.Web.Routing.RouteData;
 using Selmevik.Web.Base.Helpers.General;
 using System.IO;
 

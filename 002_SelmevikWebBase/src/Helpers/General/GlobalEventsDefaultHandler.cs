@@ -96,8 +96,8 @@ namespace Selmevik.Web.Base.Helpers.General
             System.Web.Mvc.DataAnnotationsModelValidatorProvider.RegisterAdapter(typeof(Selmevik.Web.Base.Validation.ValidationAttributes.SelmevikStringLengthAttribute), typeof(Selmevik.Web.Base.Validation.ValidationAttributes.SelmevikStringLengthValidator));
             // Only the theme view engine stays registered, so every view lookup goes through theme
             // resolution.
-            ViewEngines.Engines.Clear();
-            ViewEngines.Engines.Add(new Selmevik.Web.Base.ViewEngines.ThemeViewEngine());
+            System.Web.Mvc.ViewEngines.Engines.Clear();
+            System.Web.Mvc.ViewEngines.Engines.Add(new Selmevik.Web.Base.ViewEngines.ThemeViewEngine());
             // Global settings are copied into application state by name. A later setting with the
             // same name overwrites an earlier one.
             foreach (Configs.GlobalSetting gs in Configs.AppConfig.Instance.GlobalSettingsList)

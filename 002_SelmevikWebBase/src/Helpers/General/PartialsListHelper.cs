@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Web.Mvc;
 using System.Web.Mvc.Html;
 using Selmevik.Web.Base.Configs;
-using Selmevik.Web.Base.Extensions;
 using Selmevik.Web.Base.Helpers.Extensions;
 
 namespace Selmevik.Web.Base.Helpers.General
@@ -49,10 +48,12 @@ namespace Selmevik.Web.Base.Helpers.General
         /// <param name="routeDataTokens">ViewContexts property RouteData DataTokens</param>
         /// <param name="value">Namespaces, area or other value to search value's in RouteData DataTokens</param>
         /// <returns></returns>
-        private static string GetRouteValue(IDictionary routeDataTokens, string value)
+        private static string GetRouteValue(System.Web.Routing.RouteValueDictionary routeDataTokens, string value)
         {
-            // The token must be a string array and only its first element is returned; a missing
-            // or empty token gives an empty string.
+            // A string token (area) is returned as it is; of a string-array token (Namespaces) only
+            // the first element is returned; a missing or empty token gives an empty string.
+            if (routeDataTokens[value] is string)
+                return (string)routeDataTokens[value];
             if (routeDataTokens[value] != null)
                 if (((string[])routeDataTokens[value]).Length > 0)
                     return ((string[])routeDataTokens[value])[0];

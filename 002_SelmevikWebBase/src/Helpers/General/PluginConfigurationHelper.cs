@@ -46,5 +46,23 @@ namespace Selmevik.Web.Base.Helpers.General
 
             return configPath;
         }
+
+        /// <summary>
+        /// The partials the host's appConfig/partialsList configures for the page (controller,
+        /// action, area) in the named container, found as PartialItemsFetcher does. source is not
+        /// read: the only caller passes a placeholder rather than a plugin CodeBase, so plugin
+        /// config files cannot be reached from here.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<PartialItems> GetPartials(string controller, string action, string container, string source, string area)
+        {
+            var partials = new System.Collections.Generic.List<PartialItems>();
+
+            if (!string.IsNullOrEmpty(controller) && !string.IsNullOrEmpty(action))
+            {
+                PluginLoaderHelper.PopulatePartialsList(AppConfig.Instance.PartialsList, controller, action, area ?? string.Empty, false, partials, container);
+            }
+
+            return partials;
+        }
     }
 }

@@ -26,7 +26,7 @@ namespace System.Web.Mvc
             if (lParams.LabelText != null)
                 labelString = lParams.LabelText;
             // Label composing
-            if (lParams.Wrapper != null)
+            if (lParams.Wrapper != null && !String.IsNullOrEmpty(lParams.Wrapper.ElementTag))
             {
                 TagBuilder div = new TagBuilder(lParams.Wrapper.ElementTag);
                 div.InnerHtml = labelString;
@@ -102,7 +102,7 @@ namespace System.Web.Mvc
             if (lParams.LabelText != null)
                 labelString = lParams.LabelText;
             // Label composing
-            if (lParams.Wrapper != null)
+            if (lParams.Wrapper != null && !String.IsNullOrEmpty(lParams.Wrapper.ElementTag))
             {
                 TagBuilder div = new TagBuilder(lParams.Wrapper.ElementTag);
                 div.InnerHtml = labelString;
