@@ -34,7 +34,8 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
         public void ProcessRequest(HttpContext context)
         {
             var query = new QueryString().FromContext(context);
-            var response = GetCachedResponse(URL.CurrentURL);
+            var cacheKey = URL.CurrentURL + "|" + (context.Session != null ? context.Session["theme"] : null);
+            var response = GetCachedResponse(cacheKey);
             if (String.IsNullOrEmpty(response))
             {
                 if (query.Contains("f"))
@@ -57,7 +58,7 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
                 }
             }
 
-            WriteResponse(context, response, URL.CurrentURL);
+            WriteResponse(context, response, cacheKey);
 
             // Set the content-type
             context.Response.ContentType = HandlerContentType;
@@ -121,7 +122,7 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
             {
                 fileHeader.Append(@"/*").Append("\r\n").Append(" * ").Append(new string('=', 80)).AppendLine();
                 fileHeader.Append(" * ").AppendFormat("Combine URL : {0}", URL.CurrentURL).AppendLine();
-                fileHeader.AppendFormat(" * For best performance (running live) set debug=\"true\" or add the appsetting <add key=\"{0}.ForceProcess\" value=\"True\" /> in web.config", HandlerPrefix).AppendLine();
+                fileHeader.AppendFormat(" * For best performance (running live) set debug=\"false\" or add the appsetting <add key=\"{0}.ForceProcess\" value=\"True\" /> in web.config", HandlerPrefix).AppendLine();
                 fileHeader.Append(" * Combining files :").AppendLine();
             }
 
@@ -172,6 +173,7 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
                 string path = file;
                 if (file.StartsWith(URL.RootURL.Trim('/')) && URL.RootURL != "/")
                     path = file.Remove(0, Math.Min(file.Length, URL.RootURL.Trim('/').Length + 1));
+                string pathInTheme = path;
                 if (context.Session != null && context.Session["theme"] != null && this.HandlerGlobalSettingKey != null && context.Application[this.HandlerGlobalSettingKey] != null)
                 {
                     // Insert theme in path
@@ -187,7 +189,7 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
                         }
                     }
                 }
-                var systemFullName = HttpContext.Current.Server.MapPath(URL.StripQueryString(path)).ToLowerInvariant();
+                var systemFullName = HttpContext.Current.Server.MapPath(URL.StripQueryString(path));
 
                 if (File.Exists(systemFullName))
                 {
@@ -202,13 +204,13 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
                     {
                         if (URL.RootURL != "/")
                         {
-                            path = URL.RootURL.TrimEnd(new char[] { ' ', '/', '\\' }) + "/" + context.Application[this.HandlerGlobalSettingKey].ToString().Replace("{theme}", "Default").Trim(new char[] { ' ', '/', '\\' }) + "/" + path;
+                            path = URL.RootURL.TrimEnd(new char[] { ' ', '/', '\\' }) + "/" + context.Application[this.HandlerGlobalSettingKey].ToString().Replace("{theme}", "Default").Trim(new char[] { ' ', '/', '\\' }) + "/" + pathInTheme;
                         }
                         else
                         {
-                            path = URL.RootURL + context.Application[this.HandlerGlobalSettingKey].ToString().Replace("{theme}", "Default").Trim(new char[] { ' ', '/', '\\' }) + "/" + path;
+                            path = URL.RootURL + context.Application[this.HandlerGlobalSettingKey].ToString().Replace("{theme}", "Default").Trim(new char[] { ' ', '/', '\\' }) + "/" + pathInTheme;
                         }
-                        systemFullName = HttpContext.Current.Server.MapPath(URL.StripQueryString(path)).ToLowerInvariant();
+                        systemFullName = HttpContext.Current.Server.MapPath(URL.StripQueryString(path));
 
                         if (File.Exists(systemFullName))
                         {

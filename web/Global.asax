@@ -1,0 +1,1 @@
+<%@ Application Inherits="Selmevik.Web.Global" Language="C#" %>

@@ -1,0 +1,2 @@
+// Scripts shared by every page of the theme.
+var selmevik = selmevik || {};
