@@ -83,8 +83,8 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
             string textToShow;
             int count;
             int allCount;
-            Selmevik.Web.Plugin.ServiceReferences.CoreAPI.ProvisioningService directService = null;
-            Selmevik.Web.Plugin.ServiceReferences.CoreAPI.ProvisioningService[] services = null, lastSvc = null;
+            Selmevik.Web.Plugin.ServiceReferences.CoreAPI.ProvisioningService directService = null, lastSvc = null;
+            Selmevik.Web.Plugin.ServiceReferences.CoreAPI.ProvisioningService[] services = null;
             List<Selmevik.Web.Plugin.ServiceReferences.CoreAPI.ProvisioningService> list;
             list = new List<Selmevik.Web.Plugin.ServiceReferences.CoreAPI.ProvisioningService>();
             List<string> folderArray = new List<string>();

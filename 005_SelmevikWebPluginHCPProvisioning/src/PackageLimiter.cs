@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Web.Mvc;
 using System.Web;
 using System.Web.Routing;
+using RouteData = System.Web.Routing.RouteData;
 using Selmevik.Web.Plugin.ServiceReferences;
 using Selmevik.Web.Plugin.ServiceReferences.CoreAPI;
 using Selmevik.Web.Plugin.HCP.Provisioning.Helpers;

@@ -11,7 +11,6 @@ using System.Web.Mvc;
 using Selmevik.Web.Plugin.ServiceReferences;
 using Selmevik.Web.Base.Configs;
 using Selmevik.Web.Base.Helpers.General;
-using Selmevik.Web.Plugin.HCP.Provisioning.Helpers.ErrorTrail;
 using Selmevik.Web.Plugin.HCP.Provisioning.Helpers;
 
 namespace Selmevik.Web.Plugin.HCP.Provisioning.ActionFilterAttributes

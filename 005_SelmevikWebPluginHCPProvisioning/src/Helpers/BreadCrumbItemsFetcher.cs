@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Web.Routing;
+using RouteData = System.Web.Routing.RouteData;
 using Selmevik.Web.Base.Configs;
 using Selmevik.Web.Base.Helpers.General;
 using Selmevik.Web.Plugin.HCP.Provisioning.Helpers.ActionTrail;

@@ -22,7 +22,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 
             location = null;
 
-            if (!PluginLoaderHelper.PopulateMasterPageLocation(AppConfig.Instance.MasterPageLocationsList, controller, action, area, false, ref location))
+            if (!PluginLoaderHelper.PopulateMasterPageLocation(AppConfig.Instance.MasterPageLocationsList, controller, action, area, false, out location))
             {
                 // The working directory is restored in finally, so a config read failure cannot
                 // leave it changed.
@@ -33,7 +33,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 
                 try
                 {
-                    resultFound = PluginLoaderHelper.PopulateMasterPageLocation(AppConfig.GetAppConfigSection(configFile).MasterPageLocationsList, controller, action, area, true, ref location);
+                    resultFound = PluginLoaderHelper.PopulateMasterPageLocation(AppConfig.GetAppConfigSection(configFile).MasterPageLocationsList, controller, action, area, true, out location);
                 }
                 catch (Exception ex)
                 {

@@ -9,8 +9,6 @@ using System.Web;
 using System.Web.Routing;
 using System.Web.UI;
 using Selmevik.Web.Base.Minifiers.UI;
-using Selmevik.Web.Base.Resources;
-using Selmevik.Web.Plugin.Validation.Billing;
 
 namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 {
@@ -430,7 +428,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
             }
             else if (customAttributes.ContainsKey("DomainName") && !string.IsNullOrEmpty(customAttributes["DomainName"].Trim()))
             {
-                return IDNLib.IDNConverter.Decode(customAttributes["DomainName"]);
+                return IDNConverter.Decode(customAttributes["DomainName"]);
             }
             else
             {

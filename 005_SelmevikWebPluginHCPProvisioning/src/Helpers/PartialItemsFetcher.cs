@@ -2,6 +2,7 @@ using Selmevik.Web.Base.Configs;
 using Selmevik.Web.Base.Helpers.General;
 using System;
 using System.Web.Routing;
+using RouteData = System.Web.Routing.RouteData;
 
 namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 {

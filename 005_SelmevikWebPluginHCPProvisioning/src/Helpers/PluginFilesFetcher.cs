@@ -3,6 +3,7 @@ using Selmevik.Web.Base.Helpers.General;
 using System;
 using System.Linq;
 using System.Web.Routing;
+using RouteData = System.Web.Routing.RouteData;
 
 namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 {

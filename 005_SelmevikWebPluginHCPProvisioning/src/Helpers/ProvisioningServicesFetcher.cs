@@ -4,7 +4,6 @@ using System.Linq;
 using Selmevik.Web.Plugin.ServiceReferences;
 using System.Web;
 using Selmevik.Web.Plugin.ServiceReferences.CoreAPI;
-using Selmevik.Web.Plugin.ServiceReferences.BillingAPI;
 
 namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 {
@@ -78,7 +77,8 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
         public static ProvisioningService[] FindServicesByPathWithPagingWrapper(out long count, ServiceSearchCriteria[] searchCriterias, Dictionary<string, string> properties, string accountId, string sortByPropName, bool sortAsc, int pageNumber, int pageSize)
         {
             var service = SelmevikServiceChannelManager.GetCoreService();
-            return service.FindServicesByPathWithPaging(out count, searchCriterias, properties, accountId, sortByPropName, sortAsc, pageNumber, pageSize);
+            count = 0;
+            return service.FindServicesByPathWithPaging(ref count, searchCriterias, properties, accountId, sortByPropName, sortAsc, pageNumber, pageSize);
         }
 
         /// <summary>

@@ -4,12 +4,11 @@ using System.Linq;
 using System.Reflection;
 using System.Web;
 using System.Web.Routing;
-using Selmevik.Web.Plugin.HCP.Provisioning.Helpers.PluginsConfiguration;
 using Selmevik.Web.Plugin.ServiceReferences;
 using Selmevik.Web.Plugin.ServiceReferences.AccountAPI;
 using Selmevik.Web.Plugin.ServiceReferences.SelmevikBillingApi;
-using Selmevik.Web.Plugin.ServiceReferences.BillingAPI;
 using Selmevik.Web.Plugin.ServiceReferences.CoreAPI;
+using Account = Selmevik.Web.Plugin.ServiceReferences.AccountAPI.Account;
 
 namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 {

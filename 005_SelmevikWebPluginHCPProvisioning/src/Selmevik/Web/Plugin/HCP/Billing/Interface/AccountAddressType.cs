@@ -1,0 +1,9 @@
+namespace Selmevik.Web.Plugin.HCP.Billing.Interface
+{
+    public enum AccountAddressType
+    {
+        Main,
+        Billing,
+        Shipping
+    }
+}
