@@ -29,16 +29,17 @@ using Selmevik.Web.Plugin.ServiceReferences;
 using Selmevik.Web.Plugin.ServiceReferences.CoreAPI;
 using Selmevik.Web.Plugin.ServiceReferences.SelmevikBillingApi;
 using Selmevik.Web.Plugin.HCP.Billing.Interface;
-using Selmevik.Web.Plugin.HCP.Authorization.Helpers;
-using Selmevik.Web.Plugin.HCP.Authorization.ActionFilterAttributes;
+using SelmevikProvisioningAuthorizeAttribute = Selmevik.Web.Base.Authorization.SelmevikAuthorizationAttribute;
 using Selmevik.Web.Plugin.Accounts.Interfaces;
 using Selmevik.Web.Plugin.Accounts.Models;
 
 using Account = Selmevik.Web.Plugin.HCP.Billing.Interface.Account;
 using Subscription = Selmevik.Web.Plugin.ServiceReferences.SelmevikBillingApi.Subscription;
+using GeneralHelper = Selmevik.Web.Plugin.Accounts.Helpers.GeneralHelper;
 
 namespace Selmevik.Web.Plugin.Accounts.Controllers
 {
+    using ActionTrail = Selmevik.Web.Plugin.HCP.Provisioning.Helpers.ActionTrail; // inside the namespace, so it wins over the namespace Selmevik.ActionTrail
 #region Account controller
 
     [HCPHandleError(Order = 1)]

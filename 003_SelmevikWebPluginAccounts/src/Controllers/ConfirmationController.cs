@@ -6,8 +6,6 @@ using System.Web.Mvc;
 using Selmevik.Web.Base.ActionFilters;
 using Selmevik.Web.Plugin.Accounts.Models;
 using Selmevik.Web.Plugin.Confirmation.Helpers;
-using Selmevik.Web.Plugin.HCP.Authorization.ActionFilters;
-using Selmevik.Web.Plugin.HCP.Authorization.Helpers;
 using Selmevik.Web.Plugin.HCP.Provisioning.ActionFilterAttributes;
 using Selmevik.Web.Plugin.HCP.Provisioning.Helpers;
 using Selmevik.Web.Plugin.HCP.Provisioning.Helpers.ActionTrail;

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Selmevik.Web.Plugin.Accounts.Models;
-using Selmevik.Web.Plugin.HCP.Authorization.Helpers;
 using Selmevik.Web.Plugin.HCP.Provisioning.Helpers;
 using Selmevik.Web.Plugin.ServiceReferences;
 using atomium = Selmevik.Web.Plugin.ServiceReferences.SelmevikBillingApi;

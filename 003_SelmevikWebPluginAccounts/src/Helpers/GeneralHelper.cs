@@ -6,7 +6,6 @@ using Selmevik.Web.Base.Validation;
 using Selmevik.Web.Plugin.Accounts.Commands;
 using Selmevik.Web.Plugin.Accounts.Models;
 using Selmevik.Web.Plugin.Accounts.ServiceCommands.Commands;
-using Selmevik.Web.Plugin.Accounts.Services;
 using Selmevik.Web.Plugin.Domains;
 using Selmevik.Web.Plugin.HCP.Provisioning.Helpers.ActionTrail;
 using Selmevik.Web.Plugin.HCP.Provisioning.Helpers.AuditLog;

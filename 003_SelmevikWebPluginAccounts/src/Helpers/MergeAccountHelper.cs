@@ -180,7 +180,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
 
             // Every subscription of the source customer is loaded; filtering down to this service
             // is left to TransferSubscriptions through the service id and property value.
-            var subscriptions = billingApi.GetSubscriptionsForCustomer(sourceBillingAccount, null, null);
+            var subscriptions = billingApi.GetSubscriptionsForCustomer(sourceBillingAccount, null);
 
             if (hook != default)
             {
@@ -575,7 +575,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
 
             if (GeneralHelper.IsMultiPackageEnabled())
             {
-                var selectedPackageId = PackageSelectHelper.GetSelectedPackageId(null);
+                var selectedPackageId = PackageSelectHelper.GetSelectedPackageId((System.Web.Routing.RouteData)null);
                 // In multi-package mode the package filter runs on the client, so every matching
                 // service on the account is fetched before paging.
                 var regularServices = coreApi.FindServicesByPath(

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Routing;
-using Selmevik.Web.Plugin.Confirmation.ServiceReference;
 using atomium = Selmevik.Web.Plugin.ServiceReferences.SelmevikBillingApi;
 
 namespace Selmevik.Web.Plugin.Accounts.Helpers
@@ -193,7 +192,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
 
             if (!GeneralHelper.IsMultiPackageEnabled())
             {
-                return billingApi.GetPackageSubscriptions(account, new string[] { "OK", "Unsuspended" }).FirstOrDefault();
+                return billingApi.GetPackageSubscriptions(account, new string[] { "OK", "Unsuspended" }, null).FirstOrDefault();
             }
             else
             {
@@ -204,7 +203,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
 
                 // Indexing PackageId directly throws KeyNotFoundException for any package
                 // subscription that lacks that attribute.
-                var subscription = billingApi.GetPackageSubscriptions(account, new string[] { "OK", "Unsuspended" }).FirstOrDefault(p => p.CustomAttributes["PackageId"] == packageId);
+                var subscription = billingApi.GetPackageSubscriptions(account, new string[] { "OK", "Unsuspended" }, null).FirstOrDefault(p => p.CustomAttributes["PackageId"] == packageId);
                 if(subscription == null)
                 {
                     return null;
@@ -301,7 +300,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
             // Each new package gets its own group id. Add would throw if a copied attribute were
             // already named exactly PackageGroupId, since the prefix check above ignores case.
             newSubscription.CustomAttributes.Add("PackageGroupId", Guid.NewGuid().ToString());
-            string dchPackageId = MergeAccountHelper.GetDomainRegDomainPackageId(accountName);
+            string dchPackageId = MergeAccountHelper.GetDomainRegDomainPackageId(accountName, false);
             if (!string.IsNullOrEmpty(dchPackageId)) 
             {
                 newSubscription.CustomAttributes.Add("DomainRegistrationContactPackageId", dchPackageId);

@@ -20,7 +20,7 @@ namespace Selmevik.Web.Plugin.Accounts.ServiceCommands.Commands
         ResourceRequestDescription[] resourceRequests;
         string targetPackageId;
 
-        public AddServiceCommand(ProvisioningService service, Dictionary<string, string> replaceProperties, ProvisioningService targetParentService, string targetAccount, ResourceRequestDescription[] resourceRequests, string targetPackageId = null) : base(service)
+        public AddServiceCommand(ProvisioningService service, Dictionary<string, string> replaceProperties, ProvisioningService targetParentService, string targetAccount, ResourceRequestDescription[] resourceRequests = null, string targetPackageId = null) : base(service)
         {
             this.propertiesToOverride = replaceProperties;
             this.resourceRequests = resourceRequests;
