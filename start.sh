@@ -1,13 +1,14 @@
 #!/usr/bin/env bash
 # Builds everything, deploys the site into web/ and starts it on 127.0.0.1 in the background:
-# fastcgi-mono-server4 behind nginx. ./stop.sh stops what it started.
+# the backend stand-in (over stubs/Backend/data.xml, or the data file that BACKEND_DATA names),
+# then fastcgi-mono-server4 behind nginx. ./stop.sh stops what it started.
 set -euo pipefail
 cd "$(dirname "$0")"
 root=$(pwd)
 site_port=8400
 fastcgi_port=8401
 mkdir -p run web/App_Data
-[ -f run/nginx.pid ] && ./stop.sh
+{ [ -f run/nginx.pid ] || [ -f run/backend.pid ]; } && ./stop.sh
 
 dotnet build Backend.slnx -c Release -nologo -v q
 
@@ -19,8 +20,23 @@ if ! certmgr -list -c My 2>/dev/null | grep -q "CN=backend-session-cookies"; the
     openssl pkcs12 -export -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1 -passout pass: \
         -inkey run/cookies.key -in run/cookies.crt -out run/cookies.pfx
     certmgr -importKey -c -p "" My run/cookies.pfx >/dev/null
+    certmgr -add -c My run/cookies.crt >/dev/null
     rm -f run/cookies.key run/cookies.crt run/cookies.pfx
 fi
+
+# The backend services and the sign-in the site calls; the site starts once they answer.
+nohup mono stubs/Backend/bin/Release/net48/Backend.exe "${BACKEND_DATA:-stubs/Backend/data.xml}" \
+    > run/backend.log 2>&1 &
+echo $! > run/backend.pid
+for i in $(seq 1 60); do
+    grep -q "^Backend ready" run/backend.log && break
+    if ! kill -0 "$(cat run/backend.pid)" 2>/dev/null; then
+        cat run/backend.log >&2
+        exit 1
+    fi
+    sleep 1
+done
+grep -q "^Backend ready" run/backend.log
 
 nohup fastcgi-mono-server4 /applications=/:"$root/web" /socket=tcp:127.0.0.1:$fastcgi_port \
     > run/fastcgi.log 2>&1 &
