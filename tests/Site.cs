@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Selmevik.Tests
 {
@@ -48,6 +50,35 @@ namespace Selmevik.Tests
             }
 
             return response;
+        }
+
+        /// <summary>
+        /// Requests a page that needs sign-in, signs in at the issuer it is sent to and posts the
+        /// issuer's answer back to the site, as a browser does; returns the issuer's answer to the
+        /// password, or the site's last response once signed in.
+        /// </summary>
+        public HttpResponseMessage SignIn(string path, string user, string password)
+        {
+            var issuer = this.Get(path).Headers.Location;
+            var form = Fields(this.Send(new HttpRequestMessage(HttpMethod.Get, issuer)));
+            form["username"] = user;
+            form["password"] = password;
+            var answer = this.Send(new HttpRequestMessage(HttpMethod.Post, new Uri(issuer, "/SignIn")) { Content = new FormUrlEncodedContent(form) });
+            if (answer.StatusCode != HttpStatusCode.OK)
+            {
+                return answer;
+            }
+
+            var claims = answer.Content.ReadAsStringAsync().Result;
+            var target = WebUtility.HtmlDecode(Regex.Match(claims, "<form method=\"post\" action=\"([^\"]+)\"").Groups[1].Value);
+            return this.Follow(this.Send(new HttpRequestMessage(HttpMethod.Post, target) { Content = new FormUrlEncodedContent(Fields(answer)) }));
+        }
+
+        /// <summary>The hidden fields of the page's form.</summary>
+        public static System.Collections.Generic.Dictionary<string, string> Fields(HttpResponseMessage page)
+        {
+            return Regex.Matches(page.Content.ReadAsStringAsync().Result, "<input type=\"hidden\" name=\"([^\"]+)\" value=\"([^\"]*)\"")
+                .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
         }
 
         public string Page(string path)
