@@ -39,7 +39,7 @@ namespace Selmevik.Web.Plugin.HCP.Common.Provisioning
 
             // Copies each property in the manager's order. The indexer's first-match rule
             // therefore follows that order.
-            var properties = services.ServiceProperties.Select(t => new SelmevikService.SelmevikServiceProperty(t.Key, t.Value)).ToList();
+            var properties = services.ServiceProperties?.Select(t => new SelmevikService.SelmevikServiceProperty(t.Key, t.Value)).ToList();
 
             var selmevikService = new SelmevikService(services.ServiceName, services.Path, properties);
 

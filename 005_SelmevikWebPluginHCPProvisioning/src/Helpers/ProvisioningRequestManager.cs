@@ -37,7 +37,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 				// errors.
 				if (requestDescription == null) return string.Empty;
 
-				var attrib = requestDescription.XPathSelectElement("./[@user]");
+				var attrib = requestDescription.Attribute("user");
 				return null == attrib ? string.Empty : attrib.Value;
 			}
 		}

@@ -141,7 +141,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 
             // A parent name missing from configuration always throws, whatever
             // throwErrorIfNotFound says.
-            if (selmevikServiceParent == null)
+            if (selmevikServiceParent.ServiceName == null)
                 throw new Exception(String.Format("Could not find SelmevikService with name: {0} in configuration.", parentsSelmevikServiceName));
 
             while (service.name.ToLower() != selmevikServiceParent.ServiceName.ToLower())

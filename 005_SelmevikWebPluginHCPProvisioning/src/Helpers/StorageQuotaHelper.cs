@@ -145,7 +145,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
         {
             var selectedPackageId = PackageSelectHelper.GetSelectedPackageId(routeData);
             var selectedSubscription = PackageSelectHelper.GetPackageSubscriptions(routeData.Values["accountID"].ToString())
-                .FirstOrDefault(s => s.CustomAttributes.Any(ca => ca.Key == "PackageId") && s.CustomAttributes.First(ca => ca.Key == "PackageId").Value == selectedPackageId);
+                ?.FirstOrDefault(s => s.CustomAttributes.Any(ca => ca.Key == "PackageId") && s.CustomAttributes.First(ca => ca.Key == "PackageId").Value == selectedPackageId);
 
             if (selectedSubscription != null)
             {

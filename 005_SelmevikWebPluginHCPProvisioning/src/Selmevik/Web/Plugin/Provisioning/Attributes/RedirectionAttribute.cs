@@ -63,7 +63,7 @@ namespace Selmevik.Web.Plugin.Provisioning.Attributes
                     filterContext.Result = new RedirectToRouteResult(
                            new RouteValueDictionary {
                         { "action"     , "PersonalInformation"},
-                        { "controller", "Accounts" },
+                        { "controller", "Confirmation" },
                         { "area" , "Confirmation" },
                         { "email" , account.Number} });
                 }
