@@ -48,6 +48,9 @@ namespace Selmevik.Web
 
         protected void Application_Start(object sender, EventArgs e)
         {
+            // The anti-forgery tokens of the claims identities the sign-in gives are tied to the
+            // user's name claim.
+            System.Web.Helpers.AntiForgeryConfig.UniqueClaimTypeIdentifier = "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/name";
             Handler = CreateHandler();
             Handler.Application_Start(sender, e);
         }

@@ -36,6 +36,9 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
         /// <returns></returns>
         public ActionResult IndexCompleted()
         {
+            // MVC runs this on a thread of its own once the calls are done, which carries no
+            // request: the helpers below, and the filters after this, read it from HttpContext.Current.
+            System.Web.HttpContext.Current = HttpContext.ApplicationInstance.Context;
             // Reads the results stored by the callbacks registered in IndexAsync. MVC calls this
             // method only after every registered task has completed, so each key set by a finished
             // callback is present here.
@@ -81,8 +84,11 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
         /// </summary>
         public void IndexAsync()
         {
-            // This one channel is shared by every core call registered below.
+            // The three core calls registered below run at the same time, and a channel does not
+            // carry concurrent calls, so each has a channel of its own.
             var coreService = SelmevikServiceChannelManager.GetCoreService();
+            var statisticsCoreService = SelmevikServiceChannelManager.GetCoreService(false);
+            var numbersCoreService = SelmevikServiceChannelManager.GetCoreService(false);
 
             var templateServicesList = new List<string>();
             // templateServicesList is filled through the out parameter here and only read later,
@@ -202,10 +208,10 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
             // The same list instance is stored so that IndexCompleted fills the exact items the
             // criteria came from.
             AsyncManager.RegisterTask(
-                    callback => coreService.BeginFindServicesByPath(accountServicesSearchCriteria.ToArray(), null, RouteData.Values["accountID"].ToString(), "", true, callback, null),
+                    callback => statisticsCoreService.BeginFindServicesByPath(accountServicesSearchCriteria.ToArray(), null, RouteData.Values["accountID"].ToString(), "", true, callback, null),
                     ar =>
                     {
-                        AsyncManager.Parameters["servicesForAccount"] = coreService.EndFindServicesByPath(ar);
+                        AsyncManager.Parameters["servicesForAccount"] = statisticsCoreService.EndFindServicesByPath(ar);
                         AsyncManager.Parameters["servicesForAccountArray"] = accountServicesQueryItems;
                     }
                 );
@@ -325,10 +331,10 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
             var prepareFetchMeterStatisticNumbers = MeterManager.PrepareFetchMeterStatisticNumbers(accountStatsQueryItems, RouteData);
 
             AsyncManager.RegisterTask(
-                callback => coreService.BeginGetNumberOfServicesForAccount(prepareFetchMeterStatisticNumbers.ToArray(), RouteData.Values["accountID"].ToString(), callback, null),
+                callback => numbersCoreService.BeginGetNumberOfServicesForAccount(prepareFetchMeterStatisticNumbers.ToArray(), RouteData.Values["accountID"].ToString(), callback, null),
                 ar =>
                 {
-                    AsyncManager.Parameters["numberOfServicesForAccount"] = coreService.EndGetNumberOfServicesForAccount(ar);
+                    AsyncManager.Parameters["numberOfServicesForAccount"] = numbersCoreService.EndGetNumberOfServicesForAccount(ar);
                     AsyncManager.Parameters["numberOfServicesForAccountArray"] = accountStatsQueryItems;
                 }
             );

@@ -112,13 +112,13 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
 
                 if (service.name == "CsDatabase")
                 {
-                    DatabaseHelper.TransferDatabase(service, targetAccount, targetPackageId, commandExecutor);
+                    newService = DatabaseHelper.TransferDatabase(service, targetAccount, targetPackageId, commandExecutor);
                 }
                 else if (WebsiteHelper.IsSpeciallyTreatedWebsite(service.name))
                 {
                     // The website helper receives the caller's package id rather than
                     // targetPackageId, which may differ for a registered domain.
-                    WebsiteHelper.TransferWebsite(service, parentService, sourceAccount, targetAccount, bindServicesOnTargetPackageId, commandExecutor);
+                    newService = WebsiteHelper.TransferWebsite(service, parentService, sourceAccount, targetAccount, bindServicesOnTargetPackageId, commandExecutor);
                 }
                 else
                 {
@@ -143,10 +143,11 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
 
             var propertyName = string.Empty;
             var propertyValue = string.Empty;
-            // The property is read from the newly bound service when one was created, otherwise
-            // from the original, so hooks and the subscription transfer see the service as it now
-            // stands.
-            GeneralHelper.GetMergeableServiceProperty(mergeableService, newServiceCreated ? newService : service, out propertyName, out propertyValue, coreApi);
+            // The property is read from the service on the target account (bound, or the copy of a
+            // database or website, whose source now carries renamed hostnames), or from the
+            // original when binding was skipped, so hooks and the subscription transfer see the
+            // service as it now stands.
+            GeneralHelper.GetMergeableServiceProperty(mergeableService, newService ?? service, out propertyName, out propertyValue, coreApi);
 
             if (hook != default)
             {
@@ -201,7 +202,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
 
             if (hook != default)
             {
-                var postMergeArgs = new PostBillingMergeArgs(billingApi, sourceBillingAccount, targetBillingAccount, transferredSubscriptions.ToArray(),
+                var postMergeArgs = new PostBillingMergeArgs(billingApi, sourceBillingAccount, targetBillingAccount, (transferredSubscriptions ?? new List<Subscription>()).ToArray(),
                     targetPackageId);
 
                 hook.PostBillingMerge(postMergeArgs);
@@ -346,10 +347,10 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
                         new string[] { "OK", "Unsuspended" },
                         new string[] { "Name" }, "asc", false);
 
-                    // The search asks for one result and matches on the account name, so exactly
-                    // one manageable account in state OK or Unsuspended is enough to pass without
-                    // checking the password.
-                    if (accounts != null && accounts.Count == 1)
+                    // The search asks for one result and matches any account whose name contains
+                    // the given one, so the result must be the manageable account (state OK or
+                    // Unsuspended) of exactly that name to pass without checking the password.
+                    if (accounts != null && accounts.Count == 1 && string.Equals(accounts[0].Number, account, StringComparison.OrdinalIgnoreCase))
                     {
                         isValid = true;
                     }

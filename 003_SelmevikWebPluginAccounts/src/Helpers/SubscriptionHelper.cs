@@ -395,8 +395,8 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
                 atomium.ISelmevikBillingApi billingApi = ServiceReferences.SelmevikServiceChannelManager.GetBilingService();
                 atomium.Invoice invoice = billingApi.GetInvoiceById(subscription.InvoiceId);
 
-                // The first clause is true for Exempt or Paid invoices.
-                if (!(invoice.Status != atomium.InvoiceStatus.Exempt && invoice.Status != atomium.InvoiceStatus.Paid) || invoice.Status == atomium.InvoiceStatus.Unpaid) //Unpaid check is done for case when account is clean in billing and unpaid invoice comes from HCP's Service Helper
+                // The first clause is true for invoices that are neither Exempt nor Paid.
+                if ((invoice.Status != atomium.InvoiceStatus.Exempt && invoice.Status != atomium.InvoiceStatus.Paid) || invoice.Status == atomium.InvoiceStatus.Unpaid) //Unpaid check is done for case when account is clean in billing and unpaid invoice comes from HCP's Service Helper
                 {
                     unpaidInvoices = true;
                 }

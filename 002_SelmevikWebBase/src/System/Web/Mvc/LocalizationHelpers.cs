@@ -55,7 +55,7 @@ namespace System.Web.Mvc
             string value;
             try
             {
-                value = HttpContext.GetLocalResourceObject(view.ViewPath, key) as string;
+                value = HttpContext.GetLocalResourceObject(VirtualPathUtility.ToAbsolute(view.ViewPath), key) as string;
             }
             catch (MissingManifestResourceException)
             {
