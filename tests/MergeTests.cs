@@ -158,10 +158,10 @@ namespace Selmevik.Tests
         [Fact]
         public void HookThatStopsBeforeTheAutomationServerLeavesTheServiceOnTheSource()
         {
+            // System.Web started as HcpRequest starts it keeps this assembly's configuration.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(HcpRequest).TypeHandle);
             HttpContext.Current = null;
             StoppingHook.Calls.Clear();
-            // Opened first: reading the plug-in settings starts System.Web, which then serves the
-            // process's configuration without this assembly's endpoints.
             var core = SelmevikServiceChannelManager.GetCoreService(false);
 
             MergeAccountHelper.MergeService("2001-domain-held", "2001", "2002", "2002-hosting");
