@@ -23,10 +23,15 @@ namespace Selmevik.Tests
         private readonly HttpClient client;
 
         public Site()
+            : this(Address)
+        {
+        }
+
+        public Site(Uri address)
         {
             this.client = new HttpClient(new HttpClientHandler { CookieContainer = this.Cookies, AllowAutoRedirect = false, AutomaticDecompression = DecompressionMethods.None })
             {
-                BaseAddress = Address,
+                BaseAddress = address,
                 Timeout = TimeSpan.FromSeconds(120)
             };
         }
