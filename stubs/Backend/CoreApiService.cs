@@ -12,7 +12,7 @@ namespace Backend
     using Selmevik.Web.Plugin.ServiceReferences.CoreAPI;
 
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
-    public class CoreApiService : ICoreApiContract
+    public class CoreApiService : ICoreApi
     {
         private readonly World world;
 
@@ -524,5 +524,23 @@ namespace Backend
                 SerializedRequest = description.ToString(SaveOptions.DisableFormatting)
             });
         }
+
+        // The server answers the synchronous operations; the client's Begin/End pairs are the same
+        // operations, so these are never called.
+        IAsyncResult ICoreApi.BeginFindServicesByPath(ServiceSearchCriteria[] criteria, Dictionary<string, string> properties, string accountId, string sortByPropertyName, bool sortAscending, AsyncCallback callback, object asyncState) => throw new NotSupportedException();
+
+        ProvisioningService[] ICoreApi.EndFindServicesByPath(IAsyncResult result) => throw new NotSupportedException();
+
+        IAsyncResult ICoreApi.BeginGetGlobalAddingPossibilities(string accountId, string[] serviceNames, AsyncCallback callback, object asyncState) => throw new NotSupportedException();
+
+        LimitationByService[] ICoreApi.EndGetGlobalAddingPossibilities(IAsyncResult result) => throw new NotSupportedException();
+
+        IAsyncResult ICoreApi.BeginGetNumberOfServicesForAccount(ServiceSearchCriteria[] criteria, string accountId, AsyncCallback callback, object asyncState) => throw new NotSupportedException();
+
+        Dictionary<string, int> ICoreApi.EndGetNumberOfServicesForAccount(IAsyncResult result) => throw new NotSupportedException();
+
+        IAsyncResult ICoreApi.BeginGetPackageAddingPossibilities(string accountId, string packageId, string[] serviceNames, AsyncCallback callback, object asyncState) => throw new NotSupportedException();
+
+        LimitationByService[] ICoreApi.EndGetPackageAddingPossibilities(IAsyncResult result) => throw new NotSupportedException();
     }
 }

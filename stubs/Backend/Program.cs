@@ -11,7 +11,9 @@ namespace Backend
     using System.Threading;
 
     using Selmevik.Web.Plugin.ServiceReferences.AccountAPI;
+    using Selmevik.Web.Plugin.ServiceReferences.CoreAPI;
     using Selmevik.Web.Plugin.ServiceReferences.SelmevikBillingApi;
+    using Selmevik.Web.Plugin.ServiceReferences.UserAPI;
 
     public static class Program
     {
@@ -21,10 +23,10 @@ namespace Backend
             var world = DataFile.Read(dataFile);
             var settings = ConfigurationManager.AppSettings;
             Console.WriteLine("Data: " + Path.GetFullPath(dataFile));
-            Host(new CoreApiService(world), typeof(ICoreApiContract), settings["CoreApiPort"], "CoreApi");
+            Host(new CoreApiService(world), typeof(ICoreApi), settings["CoreApiPort"], "CoreApi");
             Host(new BillingApiService(world), typeof(ISelmevikBillingApi), settings["BillingApiPort"], "BillingApi");
             Host(new AccountApiService(world), typeof(ISelmevikAccountApi), settings["AccountApiPort"], "AccountApi");
-            Host(new UserApiService(world), typeof(IUserApiContract), settings["UserApiPort"], "UserApi");
+            Host(new UserApiService(world), typeof(ISelmevikUserApi), settings["UserApiPort"], "UserApi");
             var signIn = "http://127.0.0.1:" + settings["SignInPort"] + "/";
             new SignInService(world, signIn).Start();
             Console.WriteLine("SignIn at " + signIn + "SignIn, Authorize at " + signIn + "Authorize");

@@ -8,7 +8,7 @@ namespace Backend
     using Selmevik.Web.Plugin.ServiceReferences.UserAPI;
 
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
-    public class UserApiService : IUserApiContract
+    public class UserApiService : ISelmevikUserApi
     {
         private readonly World world;
 
@@ -58,5 +58,10 @@ namespace Backend
                 user.Password = newPassword;
             }
         }
+
+        // The server answers GetUser; the client's BeginGetUser/EndGetUser is the same operation.
+        System.IAsyncResult ISelmevikUserApi.BeginGetUser(string userName, bool includeIdentityProperties, System.AsyncCallback callback, object asyncState) => throw new System.NotSupportedException();
+
+        SelmevikUser ISelmevikUserApi.EndGetUser(System.IAsyncResult result) => throw new System.NotSupportedException();
     }
 }
