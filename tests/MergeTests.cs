@@ -30,6 +30,7 @@ namespace Selmevik.Tests
         {
             var merge = new MergeSession("kystlys", "2001");
             var audit = LogFrom("audit.log");
+            Pay("00000000-0000-0000-1a00-000000020012");
 
             Assert.Contains("<h1 id=\"MergeAccount\">", merge.Page);
             Assert.Contains("[\"2001-domain-shop,False\",\"Domain|kystlys-shop.test\",\"DomainRegDomain\",\"False\"]", merge.Get("SearchMergeableServices"));
@@ -131,11 +132,7 @@ namespace Selmevik.Tests
             var merge = new MergeSession("kystlys", "2001");
 
             Assert.Contains("[\"2001-domain-paid,True\"", merge.Get("SearchMergeableServices"));
-            using (var backend = new HttpClient())
-            {
-                Assert.Equal(HttpStatusCode.OK, backend.PostAsync("http://127.0.0.1:8402/Invoices/Pay?id=00000000-0000-0000-1a00-000000020014", new StringContent(string.Empty)).Result.StatusCode);
-            }
-
+            Pay("00000000-0000-0000-1a00-000000020014");
             Assert.Contains("[\"2001-domain-paid,False\"", merge.Get("SearchMergeableServices"));
         }
 
@@ -169,6 +166,15 @@ namespace Selmevik.Tests
             Assert.Equal(new[] { "PreAutomationServerMerge" }, StoppingHook.Calls);
             Assert.NotNull(core.GetServiceById("2001-domain-held", "2001"));
             Assert.Null(core.GetServiceById("2001-domain-held", "2002"));
+        }
+
+        /// <summary>Pays an invoice in the billing stand-in, where every seeded invoice is unpaid.</summary>
+        private static void Pay(string invoiceId)
+        {
+            using (var backend = new HttpClient())
+            {
+                Assert.Equal(HttpStatusCode.OK, backend.PostAsync("http://127.0.0.1:8402/Invoices/Pay?id=" + invoiceId, new StringContent(string.Empty)).Result.StatusCode);
+            }
         }
 
         /// <summary>The text a log file gets from now on.</summary>
