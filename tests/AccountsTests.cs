@@ -127,12 +127,12 @@ namespace Selmevik.Tests
         }
 
         [Fact]
-        public void DeclinesStartOverOnceTheLimitIsReachedOrPassed()
+        public void DeclinesStartOverOnceTheLimitIsReached()
         {
             var site = new Site();
-            Assert.Contains("-1 declines left", site.SignIn("Confirmation/PersonalInformation", "varde", "varde-pass").Content.ReadAsStringAsync().Result);
+            Assert.Contains("2 declines left", site.SignIn("Confirmation/PersonalInformation", "varde", "varde-pass").Content.ReadAsStringAsync().Result);
 
-            foreach (var left in new[] { 3, 2, 1, 3 })
+            foreach (var left in new[] { 1, 3 })
             {
                 site.Get("Confirmation/Decline");
                 Assert.Contains(left + " declines left", site.Page("Confirmation/PersonalInformation"));

@@ -131,7 +131,7 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
                     selmevikAccount.CustomAttributes["DeclineNum"] = declineNum.ToString();
                     selmevikAccountApiClient.UpdateAccount(selmevikAccount);
 
-                    if (declineNum >= personalInformationConfiguration.MaxNumberOfRejections)
+                    if (declineNum == personalInformationConfiguration.MaxNumberOfRejections)
                     {
                         if (personalInformationConfiguration.TerminateAccountWhenDeclineNumReached)
                         {
