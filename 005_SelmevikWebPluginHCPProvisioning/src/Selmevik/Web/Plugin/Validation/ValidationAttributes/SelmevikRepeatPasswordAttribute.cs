@@ -1,26 +1,15 @@
+using System.ComponentModel.DataAnnotations;
 using System.Web.Mvc;
 
 namespace Selmevik.Web.Plugin.Validation.ValidationAttributes
 {
     /// <summary>
-    /// The repeated password must equal the password property (named "Password" unless given);
-    /// validated in the browser ("equalto") and on the server through
-    /// SelmevikRepeatPasswordValidator.
+    /// Repeated-password check, registered with its adapter at the application's start; no model applies it.
     /// </summary>
-    public class SelmevikRepeatPasswordAttribute : System.Web.Mvc.CompareAttribute
+    public class SelmevikRepeatPasswordAttribute : ValidationAttribute
     {
-        public SelmevikRepeatPasswordAttribute()
-            : this("Password")
-        {
-        }
-
-        public SelmevikRepeatPasswordAttribute(string passwordProperty)
-            : base(passwordProperty)
-        {
-        }
-
         /// <summary>
-        /// Adapter registered for SelmevikRepeatPasswordAttribute; the attribute gives both checks.
+        /// Adapter registered for SelmevikRepeatPasswordAttribute.
         /// </summary>
         public class SelmevikRepeatPasswordValidator : DataAnnotationsModelValidator<SelmevikRepeatPasswordAttribute>
         {
