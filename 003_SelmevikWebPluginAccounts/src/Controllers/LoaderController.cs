@@ -36,8 +36,7 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
         /// <returns></returns>
         public ActionResult IndexCompleted()
         {
-            // MVC runs this on a thread of its own once the calls are done, which carries no
-            // request: the helpers below, and the filters after this, read it from HttpContext.Current.
+            // For Mono, whose MVC runs this on a thread without the request that the helpers and filters read.
             System.Web.HttpContext.Current = HttpContext.ApplicationInstance.Context;
             // Reads the results stored by the callbacks registered in IndexAsync. MVC calls this
             // method only after every registered task has completed, so each key set by a finished
@@ -84,8 +83,7 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
         /// </summary>
         public void IndexAsync()
         {
-            // The three core calls registered below run at the same time, and a channel does not
-            // carry concurrent calls, so each has a channel of its own.
+            // For Mono, whose WCF client does not carry concurrent calls on one channel: each core call below has its own.
             var coreService = SelmevikServiceChannelManager.GetCoreService();
             var statisticsCoreService = SelmevikServiceChannelManager.GetCoreService(false);
             var numbersCoreService = SelmevikServiceChannelManager.GetCoreService(false);

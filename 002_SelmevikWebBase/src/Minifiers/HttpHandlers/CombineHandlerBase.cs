@@ -189,6 +189,7 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
                         }
                     }
                 }
+                // Not lower-cased, here and below, for Linux: its file names are case-sensitive.
                 var systemFullName = HttpContext.Current.Server.MapPath(URL.StripQueryString(path));
 
                 if (File.Exists(systemFullName))
