@@ -55,11 +55,6 @@ namespace Backend
                 stored.ProvisioningStatus = stored.ProvisioningStatus ?? "NONE";
                 stored.CustomAttributes = stored.CustomAttributes ?? new Dictionary<string, string>();
                 this.world.Subscriptions.Add(stored);
-                if (provision)
-                {
-                    this.Provision(stored);
-                }
-
                 return this.Output(stored);
             }
         }

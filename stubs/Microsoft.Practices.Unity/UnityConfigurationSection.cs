@@ -1,6 +1,6 @@
 // Stand-in for Unity 2's configuration section (Microsoft.Practices.Unity.Configuration): reads
-// <unity><container name="..."><register type="..." mapTo="..."/></container></unity>, with
-// <alias alias="..." type="..."/> names, and applies a named container's mappings.
+// <unity><container name="..."><register type="..." mapTo="..."/></container></unity> and applies
+// a named container's mappings.
 using System;
 using System.Configuration;
 using System.Linq;
@@ -20,8 +20,6 @@ namespace Microsoft.Practices.Unity.Configuration
 
         public IUnityContainer Configure(IUnityContainer container, string configuredContainerName)
         {
-            var aliases = this.element.Elements().Where(e => e.Name.LocalName == "alias")
-                .ToDictionary(e => (string)e.Attribute("alias"), e => (string)e.Attribute("type"));
             var containerElement = this.element.Elements().FirstOrDefault(e =>
                 e.Name.LocalName == "container" && ((string)e.Attribute("name") ?? string.Empty) == configuredContainerName);
             if (containerElement == null)
@@ -31,28 +29,22 @@ namespace Microsoft.Practices.Unity.Configuration
 
             foreach (var register in containerElement.Elements().Where(e => e.Name.LocalName == "register"))
             {
-                var from = FindType((string)register.Attribute("type"), aliases);
-                container.RegisterType(from, FindType((string)register.Attribute("mapTo"), aliases) ?? from);
+                var from = FindType((string)register.Attribute("type"));
+                container.RegisterType(from, FindType((string)register.Attribute("mapTo")) ?? from);
             }
 
             return container;
         }
 
         /// <summary>
-        /// An alias, an assembly-qualified name, or a full name from an assembly already loaded
+        /// An assembly-qualified name, or a full name from an assembly already loaded
         /// (plug-ins are loaded from their own folder, where Type.GetType does not look).
         /// </summary>
-        private static Type FindType(string name, System.Collections.Generic.Dictionary<string, string> aliases)
+        private static Type FindType(string name)
         {
             if (name == null)
             {
                 return null;
-            }
-
-            string aliased;
-            if (aliases.TryGetValue(name, out aliased))
-            {
-                name = aliased;
             }
 
             var type = Type.GetType(name) ?? AppDomain.CurrentDomain.GetAssemblies()

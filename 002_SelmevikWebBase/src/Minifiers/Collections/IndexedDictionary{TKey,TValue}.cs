@@ -19,7 +19,7 @@ namespace Selmevik.Web.Base.Minifiers.Collections
         protected bool _replaceDuplicateKeys;
 
         /// <summary>
-        /// When true, removing a key that is not present throws; otherwise it is ignored.
+        /// Whether removing a key that is not present throws; nothing here removes keys.
         /// </summary>
         protected bool _throwErrorOnInvalidRemove;
 
@@ -56,22 +56,6 @@ namespace Selmevik.Web.Base.Minifiers.Collections
             }
 
             this.items[storedKey] = value;
-        }
-
-        public void Remove(TKey key)
-        {
-            var storedKey = this.TransformKey(key);
-            if (!this.items.Remove(storedKey))
-            {
-                if (this._throwErrorOnInvalidRemove)
-                {
-                    throw new IndexedDictionaryException(string.Format("The key '{0}' does not exist.", key));
-                }
-
-                return;
-            }
-
-            this.keys.Remove(storedKey);
         }
 
         protected virtual TKey TransformKey(TKey key)

@@ -17,11 +17,6 @@ namespace Selmevik.Web.Plugin.Domains.Models
         public string Id { get; set; }
 
         /// <summary>
-        /// The id of the contact's service.
-        /// </summary>
-        public string LogicalId { get; set; }
-
-        /// <summary>
         /// Every property of the contact (name, address, e-mail...) by property name.
         /// </summary>
         public Dictionary<string, string> Properties { get; set; }

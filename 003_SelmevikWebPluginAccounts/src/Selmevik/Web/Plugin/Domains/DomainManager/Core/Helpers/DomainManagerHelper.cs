@@ -32,7 +32,6 @@ namespace Selmevik.Web.Plugin.Domains.DomainManager.Core.Helpers
                 .Select(s => new DomainRegContact
                 {
                     Id = s.properties.Where(p => p.Name == "Id").Select(p => p.propStringValue).FirstOrDefault(),
-                    LogicalId = s.logicalId,
                     Properties = s.properties.ToDictionary(p => p.Name, p => p.propStringValue)
                 })
                 .Where(c => excludedContactIds == null || !excludedContactIds.Contains(c.Id))
