@@ -55,37 +55,84 @@ namespace Selmevik.Web
             Handler.Application_Start(sender, e);
         }
 
-        protected void Application_End(object sender, EventArgs e) => Handler.Application_End(sender, e);
+        protected void Application_End(object sender, EventArgs e)
+        {
+            Handler.Application_End(sender, e);
+        }
 
-        protected void Application_Error(object sender, EventArgs e) => Handler.Application_Error(sender, e);
+        protected void Application_Error(object sender, EventArgs e)
+        {
+            Handler.Application_Error(sender, e);
+        }
 
-        protected void Application_BeginRequest(object sender, EventArgs e) => Handler.Application_BeginRequest(sender, e);
+        protected void Application_BeginRequest(object sender, EventArgs e)
+        {
+            Handler.Application_BeginRequest(sender, e);
+        }
 
-        protected void Application_EndRequest(object sender, EventArgs e) => Handler.Application_EndRequest(sender, e);
+        protected void Application_EndRequest(object sender, EventArgs e)
+        {
+            Handler.Application_EndRequest(sender, e);
+        }
 
-        protected void Application_AuthenticateRequest(object sender, EventArgs e) => Handler.Application_AuthenticateRequest(sender, e);
+        protected void Application_AuthenticateRequest(object sender, EventArgs e)
+        {
+            Handler.Application_AuthenticateRequest(sender, e);
+        }
 
-        protected void Application_AuthorizeRequest(object sender, EventArgs e) => Handler.Application_AuthorizeRequest(sender, e);
+        protected void Application_AuthorizeRequest(object sender, EventArgs e)
+        {
+            Handler.Application_AuthorizeRequest(sender, e);
+        }
 
-        protected void Application_ResolveRequestCache(object sender, EventArgs e) => Handler.Application_ResolveRequestCache(sender, e);
+        protected void Application_ResolveRequestCache(object sender, EventArgs e)
+        {
+            Handler.Application_ResolveRequestCache(sender, e);
+        }
 
-        protected void Application_AcquireRequestState(object sender, EventArgs e) => Handler.Application_AcquireRequestState(sender, e);
+        protected void Application_AcquireRequestState(object sender, EventArgs e)
+        {
+            Handler.Application_AcquireRequestState(sender, e);
+        }
 
-        protected void Application_PreRequestHandlerExecute(object sender, EventArgs e) => Handler.Application_PreRequestHandlerExecute(sender, e);
+        protected void Application_PreRequestHandlerExecute(object sender, EventArgs e)
+        {
+            Handler.Application_PreRequestHandlerExecute(sender, e);
+        }
 
-        protected void Application_PostRequestHandlerExecute(object sender, EventArgs e) => Handler.Application_PostRequestHandlerExecute(sender, e);
+        protected void Application_PostRequestHandlerExecute(object sender, EventArgs e)
+        {
+            Handler.Application_PostRequestHandlerExecute(sender, e);
+        }
 
-        protected void Application_ReleaseRequestState(object sender, EventArgs e) => Handler.Application_ReleaseRequestState(sender, e);
+        protected void Application_ReleaseRequestState(object sender, EventArgs e)
+        {
+            Handler.Application_ReleaseRequestState(sender, e);
+        }
 
-        protected void Application_UpdateRequestCache(object sender, EventArgs e) => Handler.Application_UpdateRequestCache(sender, e);
+        protected void Application_UpdateRequestCache(object sender, EventArgs e)
+        {
+            Handler.Application_UpdateRequestCache(sender, e);
+        }
 
-        protected void Application_PreSendRequestHeaders(object sender, EventArgs e) => Handler.Application_PreSendRequestHeaders(sender, e);
+        protected void Application_PreSendRequestHeaders(object sender, EventArgs e)
+        {
+            Handler.Application_PreSendRequestHeaders(sender, e);
+        }
 
-        protected void Session_Start(object sender, EventArgs e) => Handler.Session_Start(sender, e);
+        protected void Session_Start(object sender, EventArgs e)
+        {
+            Handler.Session_Start(sender, e);
+        }
 
-        protected void Session_End(object sender, EventArgs e) => Handler.Session_End(sender, e);
+        protected void Session_End(object sender, EventArgs e)
+        {
+            Handler.Session_End(sender, e);
+        }
 
-        protected void WSFederationAuthenticationModule_RedirectingToIdentityProvider(object sender, RedirectingToIdentityProviderEventArgs e) =>
+        protected void WSFederationAuthenticationModule_RedirectingToIdentityProvider(object sender, RedirectingToIdentityProviderEventArgs e)
+        {
             Handler.WSFederationAuthenticationModule_RedirectingToIdentityProvider(sender, e);
+        }
     }
 }
