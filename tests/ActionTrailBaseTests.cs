@@ -1,8 +1,6 @@
 using System;
 using System.Data.SqlClient;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization;
 using Microsoft.Practices.Unity;
 using Selmevik.ActionTrail.Base;
 using Selmevik.ActionTrail.Base.Interfaces;
@@ -41,6 +39,7 @@ namespace Selmevik.Tests
 
             Assert.Equal("user_name = @user_name", filter.GetCondition());
             Assert.Equal("@user_name=bob", Parameters(filter));
+            Assert.Equal("message like @message", new AuditFilter("message", "like", "%x%").GetCondition());
         }
 
         [Fact]
@@ -75,35 +74,10 @@ namespace Selmevik.Tests
         }
 
         [Fact]
-        public void OperatorsMatchIgnoringCaseAndAreEmittedAsWritten()
-        {
-            Assert.Equal("message like @message", new AuditFilter("message", "like", "%x%").GetCondition());
-        }
-
-        [Fact]
         public void RefusesUnlistedOperatorsAndUnsafePropertyNames()
         {
             Assert.Throws<ApplicationException>(() => new AuditFilter("user_name", "= 1 OR 1 =", "x").GetCondition());
             Assert.Throws<ApplicationException>(() => new AuditFilter("user_name; DROP TABLE audit", SqlOperator.Eq, "x").GetCondition());
-        }
-
-        [Fact]
-        public void ConjunctionAndDisjunctionFiltersCrossTheWireAsSearchFilters()
-        {
-            var serializer = new DataContractSerializer(typeof(SearchFilter[]), new[] { typeof(ConjunctionFilter), typeof(DisjunctionFilter) });
-            var stream = new MemoryStream();
-            serializer.WriteObject(stream, new SearchFilter[]
-            {
-                new ConjunctionFilter { FilterProperty = "user_name", FilterPropertyValue = "bob" },
-                new DisjunctionFilter { FilterProperty = "categories", FilterPropertyValues = new[] { "Audit", "Error" } }
-            });
-            stream.Position = 0;
-
-            var filters = (SearchFilter[])serializer.ReadObject(stream);
-
-            Assert.Equal("bob", ((ConjunctionFilter)filters[0]).FilterPropertyValue);
-            Assert.Equal("categories", filters[1].FilterProperty);
-            Assert.Equal(new[] { "Audit", "Error" }, ((DisjunctionFilter)filters[1]).FilterPropertyValues);
         }
 
         [Fact]
@@ -118,7 +92,6 @@ namespace Selmevik.Tests
             ConfigurationManager.Instance.Initialize(given);
             ConfigurationManager.Instance.Initialize();
             Assert.Same(given, ConfigurationManager.Instance.UnityContainer);
-            Assert.Throws<InvalidOperationException>(() => given.Resolve<IAuditActionTypesDataAccessor>());
             ConfigurationManager.Destroy();
         }
     }

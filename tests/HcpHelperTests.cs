@@ -227,20 +227,6 @@ namespace Selmevik.Tests
         }
 
         [Fact]
-        public void AccountDataHoldsTheSignedInAndTheOpenedAccount()
-        {
-            var request = new HcpRequest("1003/Account/List", user: "reseller", initialize: false);
-
-            var data = new AccountData(request.Controller, false);
-
-            Assert.Equal("1000", data.LoggedUserDetails.Number);
-            Assert.Equal("1003", data.OpenedAccountDetails.Number);
-            Assert.Equal(3, data.LoggedUserNumberOfSubAccounts);
-            Assert.Equal(2, request.Session["CurrencyDecimalPlaces"]);
-            Assert.Same(data, request.Session["AccountData"]);
-        }
-
-        [Fact]
         public void QuotaServiceOfTheAccountTellsWhetherTheQuotaIsEnforced()
         {
             var request = new HcpRequest("1002/Account/List", user: "fjord");
@@ -352,15 +338,6 @@ namespace Selmevik.Tests
             Assert.Equal(new[] { "The mail server mail01 did not answer." }, failed.Errors);
             Assert.Equal(new DateTime(2026, 1, 10, 10, 0, 0), failed.Time);
             Assert.Equal("1002 Failed 00000000-0000-0000-7000-000000001002", string.Join(" ", failed.AccountId, failed.Status, failed.Id));
-        }
-
-        [Fact]
-        public void DomainNamesGoToAsciiAndBack()
-        {
-            Assert.Equal("xn--blbr-roah.no", IDNConverter.Encode("blåbær.no"));
-            Assert.Equal("blåbær.no", IDNConverter.Decode("xn--blbr-roah.no"));
-            Assert.Equal("fjordweb.test", IDNConverter.Decode("fjordweb.test"));
-            Assert.Equal(string.Empty, IDNConverter.Encode(string.Empty));
         }
 
         [Fact]

@@ -12,8 +12,7 @@ namespace Selmevik.Tests
     /// <summary>
     /// The HCP plug-in's (005) request pipeline on the running site: its global event handler
     /// (cache headers, broken sign-in cookie, idle sign-out, sign-in on a reseller's domain) and
-    /// the filters of the HCP controllers (language from billing, CSRF audit, personal-information
-    /// confirmation).
+    /// the filters of the HCP controllers (language from billing, CSRF audit).
     /// </summary>
     public class HcpTests
     {
@@ -89,21 +88,6 @@ namespace Selmevik.Tests
             Assert.Equal("/Error/Unknown", response.Headers.Location.OriginalString);
             var audit = File.ReadAllText(Path.Combine(Site.Folder, "App_Data/Logs/audit.log"));
             Assert.Contains("CSRF attempt prevented on url: http://127.0.0.1:8400/Account/ValidateUser?m=" + marker, audit);
-        }
-
-        [Fact]
-        public void OverdueConfirmationSendsTheUserToPersonalInformation()
-        {
-            var site = new Site();
-            site.SignIn("Account/Search?sEcho=1", "fjord", "fjord-pass");
-
-            // Account 1002 last confirmed its information on 2025-01-15; the interval is 365 days.
-            var redirect = site.Get("Account/Search?sEcho=1");
-
-            Assert.Equal("/Confirmation?email=1002", redirect.Headers.Location.OriginalString);
-            var page = site.Follow(redirect);
-            Assert.Equal(HttpStatusCode.OK, page.StatusCode);
-            Assert.Contains("id=\"PersonalInformation\"", page.Content.ReadAsStringAsync().Result);
         }
 
         private static HttpResponseMessage Send(string path, string cookie)

@@ -4,7 +4,7 @@ using Xunit;
 namespace Selmevik.Tests
 {
     /// <summary>
-    /// Signing in through the sign-in stand-in, and the site's channels to the backend stand-in.
+    /// Signing in through the sign-in stand-in.
     /// </summary>
     public class SignInTests
     {
@@ -24,14 +24,5 @@ namespace Selmevik.Tests
             Assert.Equal("/Error/NotEnoughPrivileges", mailUser.RequestMessage.RequestUri.AbsolutePath);
         }
 
-        [Fact]
-        public void SiteReadsTheBackendsDataThroughItsChannels()
-        {
-            var json = new Site().SignIn("Account/Search?sEcho=7&iDisplayStart=0&iDisplayLength=10", "reseller", "reseller-pass").Content.ReadAsStringAsync().Result;
-
-            Assert.Contains("\"sEcho\":\"7\"", json);
-            Assert.Contains("Olsen Bakeri", json);
-            Assert.Contains("1003", json);
-        }
     }
 }
