@@ -11,6 +11,8 @@ namespace Selmevik.ActionTrail.Base
     {
         private static ConfigurationManager instance;
 
+        private static readonly object instanceLock = new object();
+
         private ConfigurationManager()
         { }
 
@@ -18,11 +20,14 @@ namespace Selmevik.ActionTrail.Base
         {
             get
             {
-                if (instance == null)
+                lock (instanceLock)
                 {
-                    instance = new ConfigurationManager();
+                    if (instance == null)
+                    {
+                        instance = new ConfigurationManager();
+                    }
+                    return instance;
                 }
-                return instance;
             }
         }
 
