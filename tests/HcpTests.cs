@@ -83,11 +83,14 @@ namespace Selmevik.Tests
             site.SignIn("Account/Search?sEcho=1", "reseller", "reseller-pass");
             var marker = Guid.NewGuid().ToString("N");
 
-            var response = site.Send(new HttpRequestMessage(HttpMethod.Post, "Account/ValidateUser?m=" + marker) { Content = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("account", "1003") }) });
+            var request = new HttpRequestMessage(HttpMethod.Post, "Account/ValidateUser?m=" + marker) { Content = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("account", "1003") }) };
+            // The client's own proxy names the client's address in its network.
+            request.Headers.Add("X-Forwarded-For", "10.0.0.7");
+            var response = site.Send(request);
 
             Assert.Equal("/Error/Unknown", response.Headers.Location.OriginalString);
             var audit = File.ReadAllText(Path.Combine(Site.Folder, "App_Data/Logs/audit.log"));
-            Assert.Contains("CSRF attempt prevented on url: http://127.0.0.1:8400/Account/ValidateUser?m=" + marker, audit);
+            Assert.Contains("CSRF attempt prevented on url: http://127.0.0.1:8400/Account/ValidateUser?m=" + marker + "\nObjectId: \nIpAddress: 127.0.0.1\n", audit);
         }
 
         private static HttpResponseMessage Send(string path, string cookie)

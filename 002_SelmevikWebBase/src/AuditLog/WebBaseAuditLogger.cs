@@ -53,11 +53,9 @@ namespace Selmevik.Web.Base.AuditLog
             // Getting ip address
             if (HttpContext.Current != null && HttpContext.Current.Request != null)
             {
-                // We may be running behind a proxy, and therefore requests' ip address
-                // is overridden with ip address of proxy. We must capture IP address from
-                // x-forwarded-for header
-                var remoteAddress = HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
-                logData.IpAddress = !string.IsNullOrEmpty(remoteAddress) ? remoteAddress.Split(',')[0] : HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
+                // The address of the connection is recorded. A forwarded-for header is written by
+                // the client (or any proxy on its way), so it is not taken as the source.
+                logData.IpAddress = HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
             }
             else
             {
