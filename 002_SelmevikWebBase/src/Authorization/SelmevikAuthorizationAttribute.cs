@@ -91,6 +91,21 @@ namespace Selmevik.Web.Base.Authorization
         public void CacheValidationHandler(HttpContext context, object data, ref HttpValidationStatus validationStatus)
         {
             validationStatus = this.OnCacheAuthorization(new HttpContextWrapper(context));
+
+            // The claims, operation and account checks run again for this user on the page's
+            // route; when they refuse, the cached copy is not served and the action runs.
+            if (validationStatus == HttpValidationStatus.Valid)
+            {
+                var httpContext = new HttpContextWrapper(context);
+                try
+                {
+                    this.OnAuthorization(new AuthorizationContext { HttpContext = httpContext, RouteData = System.Web.Routing.RouteTable.Routes.GetRouteData(httpContext) });
+                }
+                catch (HttpException)
+                {
+                    validationStatus = HttpValidationStatus.IgnoreThisRequest;
+                }
+            }
         }
     }
 }
