@@ -30,15 +30,17 @@ namespace Selmevik.Web.Base.Authorization
             get
             {
                 // The outer check avoids the lock once the instance exists. The inner check stops
-                // two threads that both saw null from each creating one.
+                // two threads that both saw null from each creating one. The instance is shared
+                // only once it is initialized.
                 if (singleton == null)
                 {
                     lock (singletonLock)
                     {
                         if (singleton == null)
                         {
-                            singleton = new AuthorizationHelper();
-                            singleton.Initialize();
+                            var helper = new AuthorizationHelper();
+                            helper.Initialize();
+                            singleton = helper;
                         }
                     }
                 }
