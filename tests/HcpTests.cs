@@ -5,6 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Threading;
+using System.Web;
+using System.Web.Mvc;
+using Selmevik.Web.Base.ActionFilters;
+using Selmevik.Web.Base.Helpers.General;
 using Xunit;
 
 namespace Selmevik.Tests
@@ -14,6 +19,7 @@ namespace Selmevik.Tests
     /// (cache headers, broken sign-in cookie, idle sign-out, sign-in on a reseller's domain) and
     /// the filters of the HCP controllers (language from billing, CSRF audit).
     /// </summary>
+    [Collection(HcpRequest.Collection)]
     public class HcpTests
     {
         [Fact]
@@ -74,6 +80,27 @@ namespace Selmevik.Tests
             var page = new Site().SignIn("1003/Account/MergeAccount", "havbris", "havbris-pass");
 
             Assert.Contains("<html lang=\"de-DE\">", page.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void SessionLanguageAppliesOverADefaultLanguageWithoutRegion()
+        {
+            // The default language of this process's appConfig (tests/App.config) is "de", without a region.
+            var request = new HcpRequest("1003/Account/List", initialize: false);
+            request.Session["SessionAccountLanguages"] = new SelmevikCultureInfo { Language = "de", Culture = "CH" };
+            var culture = Thread.CurrentThread.CurrentCulture;
+            var uiCulture = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                new InternationalizationAttribute().OnActionExecuting(new ActionExecutingContext { HttpContext = new HttpContextWrapper(request.Context) });
+
+                Assert.Equal("de-CH", Thread.CurrentThread.CurrentUICulture.Name);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                Thread.CurrentThread.CurrentUICulture = uiCulture;
+            }
         }
 
         [Fact]

@@ -31,7 +31,7 @@ namespace Selmevik.Web.Base.ActionFilters
                 {
                     // A three-part name keeps its first two parts as the language: "zh-Hans-CN"
                     // gives "zh-Hans" and "CN". "de-DE" gives "de" and "DE", and "de" alone gives
-                    // a one-element array.
+                    // "de" and an empty culture part.
                     var parsedLanguage = lang.Name.Split('-');
                     if (parsedLanguage.Length > 2)
                     {
@@ -40,7 +40,7 @@ namespace Selmevik.Web.Base.ActionFilters
                     }
                     else
                     {
-                        language = parsedLanguage;
+                        language = new string[] { parsedLanguage[0], parsedLanguage.Length > 1 ? parsedLanguage[1] : string.Empty };
                     }
 
                     break;
@@ -116,7 +116,7 @@ namespace Selmevik.Web.Base.ActionFilters
                                 }
                                 else
                                 {
-                                    filterContext.HttpContext.Session["SessionAccountLanguages"] = new SelmevikCultureInfo() { Language = cultureParts[0], Culture = cultureParts[1] };
+                                    filterContext.HttpContext.Session["SessionAccountLanguages"] = new SelmevikCultureInfo() { Language = cultureParts[0], Culture = cultureParts.Length > 1 ? cultureParts[1] : string.Empty };
                                 } 
                                 return;
                             }
