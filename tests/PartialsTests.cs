@@ -4,6 +4,7 @@ using System.Configuration;
 using System.IO;
 using System.Linq;
 using Selmevik.Web.Base.Configs;
+using Selmevik.Web.Base.Helpers.Extensions;
 using Selmevik.Web.Base.Helpers.General;
 using Xunit;
 
@@ -11,7 +12,7 @@ namespace Selmevik.Tests
 {
     /// <summary>
     /// 002's partials: the page's configured partials of a container, by the session's theme
-    /// (tests/Partials.config).
+    /// (tests/Partials.config); and a plug-in's master page, from the plug-in's own config file.
     /// </summary>
     [Collection(HcpRequest.Collection)]
     public class PartialsTests
@@ -29,6 +30,37 @@ namespace Selmevik.Tests
             Assert.Equal(new[] { "Loader" }, Actions(partials, "List", "top"));
             Assert.Equal(new[] { "Loader", "Search" }, Actions(partials, "List", string.Empty));
             Assert.Empty(Actions(partials, "Landing", "top"));
+        }
+
+        [Fact]
+        public void PluginsMasterPageComesFromTheConfigFileItNamesBesideItsAssembly()
+        {
+            new HcpRequest("1002/Account/List", initialize: false);
+            var folder = Path.Combine(Path.GetTempPath(), "plugins-" + Guid.NewGuid().ToString("N"));
+            var plugins = new[] { "First", "Second" };
+            try
+            {
+                // Each plug-in names its own "Pages.config" beside it; the host names no master page (tests/App.config).
+                foreach (var plugin in plugins)
+                {
+                    Directory.CreateDirectory(Path.Combine(folder, plugin));
+                    File.WriteAllText(Path.Combine(folder, plugin, "Pages.config"), "<configuration><configSections><section name=\"appConfig\" type=\"Selmevik.Web.Base.Configs.AppConfig, Selmevik.Web.Base\" /></configSections>"
+                        + "<appConfig><masterPageLocationsList><masterPageLocation id=\"pages\" controller=\"*\" view=\"*\" location=\"" + plugin + "/\" /></masterPageLocationsList></appConfig></configuration>");
+                }
+
+                Assert.Equal(new[] { "First\\", "Second\\" }, plugins.Select(plugin => MasterPage(new Uri(Path.Combine(folder, plugin, plugin + ".dll")).AbsoluteUri)));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static string MasterPage(string codeBase)
+        {
+            string location;
+            MasterPageLocationFetcher.FetchMasterPageLocation("Account", "List", "Accounts", out location, "Pages.config", codeBase);
+            return location;
         }
 
         private static IEnumerable<string> Actions(PartialsList configured, string view, string container)

@@ -28,18 +28,17 @@ namespace Selmevik.Web.Base.Helpers.Extensions
             // Look for the master page file in the current app's AppConfig section
             if (!PluginLoaderHelper.PopulateMasterPageLocation(AppConfig.Instance.MasterPageLocationsList, controller, action, area, false, out location))
             {
-                // The working directory is saved here because loading the plugin config can change
-                // it. It is restored in the finally block, even when the lookup throws.
+                // The working directory is saved here and restored in the finally block, even when
+                // the lookup throws.
                 string currentDirectory = Directory.GetCurrentDirectory();
 
-                //if started from web then the ConfigurationManager in PluginLoaderHelper.GetConfigFile will throw exception if we don't have custom explodeconfiguration so
-                //we need to set current directory back to orignial after it
-                Configuration pluginConfigFile = PluginLoaderHelper.GetConfigFile(codeBase, PluginSettingsFetcher.GetConfigFilePath(codeBase));
-                
                 bool masterPageLocationFound = false;
 
                 try
                 {
+                    // The caller's config file path, taken next to the plugin assembly when relative
+                    Configuration pluginConfigFile = PluginLoaderHelper.GetConfigFile(codeBase, configFilePath);
+
                     // Look for the master page file in the plugin's config file
                     masterPageLocationFound = PluginLoaderHelper.PopulateMasterPageLocation(AppConfig.GetAppConfigSection(pluginConfigFile).MasterPageLocationsList, controller, action, area, true, out location);
                 }

@@ -39,17 +39,16 @@ namespace Selmevik.Web.Base.Helpers.General
             System.Configuration.Configuration configuration = null;
             try
             {
-                // The cache key is the relative config file path alone, so two plugins using the
-                // same relative path share one cached entry.
+                // A relative config file path is taken next to the plugin assembly (an absolute
+                // one stays as it is), without changing the process-wide current directory. The
+                // full path is the cache key, so two plugins using the same relative path keep
+                // their own entries.
+                configFilePath = Path.Combine(Path.GetDirectoryName(PluginConfigurationHelper.GetAssemblyFilePath(codeBase)), configFilePath);
                 if ((configuration = HttpRuntime.Cache.Get(configFilePath) as System.Configuration.Configuration) != null)
                 {
                     return configuration;
                 }
 
-                // Changes the process-wide current directory so that the relative
-                // ExeConfigFilename resolves next to the plugin assembly; this affects every
-                // thread in the process, not just this request.
-                Directory.SetCurrentDirectory(Path.GetDirectoryName(PluginConfigurationHelper.GetAssemblyFilePath(codeBase)));
                 var fileMap = new ExeConfigurationFileMap { ExeConfigFilename = configFilePath };
                 // Opened through a mapped exe configuration so a plugin can keep its own config
                 // file apart from web.config.
@@ -57,7 +56,7 @@ namespace Selmevik.Web.Base.Helpers.General
 
                 // The dependency evicts the cached entry as soon as the plugin's config file
                 // changes on disk, so edits take effect without a restart.
-                var dependency = new CacheDependency(PluginSettingsFetcher.GetConfigFilePath(codeBase));
+                var dependency = new CacheDependency(configFilePath);
                 // No absolute expiry and no sliding expiry: the entry lives until the file
                 // dependency fires or the cache trims it under memory pressure.
                 HttpRuntime.Cache.Insert(configFilePath, configuration, dependency, DateTime.MaxValue, Cache.NoSlidingExpiration, CacheItemPriority.Normal, null);
