@@ -11,14 +11,14 @@ namespace Selmevik.Web.Base.Helpers.General
     public class PluginConfigurationHelper
     {
         /// <summary>
-        /// Turns a CodeBase URI into a local path. Host is set only for UNC shares, which need
-        /// LocalPath to keep the server part.
+        /// Turns a CodeBase URI into a local path. A file URI takes LocalPath, which keeps the
+        /// server part of a UNC share and gives a drive letter path its local form.
         /// </summary>
         public static string GetAssemblyFilePath(string codeBase)
         {
             UriBuilder uri = new UriBuilder(codeBase);
 
-            return Uri.UnescapeDataString(!string.IsNullOrEmpty(uri.Host) ? uri.Uri.LocalPath : uri.Path);
+            return Uri.UnescapeDataString(uri.Uri.IsFile ? uri.Uri.LocalPath : uri.Path);
         }
 
         /// <summary>
