@@ -287,6 +287,9 @@ namespace Selmevik.Web.Base.Helpers.General
             // This can happend after app start after app restart when sessions are restored
             if (HttpContext.Current != null && HttpContext.Current.ApplicationInstance != null && HttpContext.Current.ApplicationInstance.Modules != null && HttpContext.Current.ApplicationInstance.Modules["SessionAuthenticationModule"] != null)
             {
+                // The module belongs to a pooled application instance that serves many sessions,
+                // so the handler is taken off before it is added: it stays subscribed once.
+                ((Microsoft.IdentityModel.Web.SessionAuthenticationModule)HttpContext.Current.ApplicationInstance.Modules["SessionAuthenticationModule"]).SessionSecurityTokenReceived -= new EventHandler<Microsoft.IdentityModel.Web.SessionSecurityTokenReceivedEventArgs>(Global_SessionSecurityTokenReceived);
                 ((Microsoft.IdentityModel.Web.SessionAuthenticationModule)HttpContext.Current.ApplicationInstance.Modules["SessionAuthenticationModule"]).SessionSecurityTokenReceived += new EventHandler<Microsoft.IdentityModel.Web.SessionSecurityTokenReceivedEventArgs>(Global_SessionSecurityTokenReceived);
             }
 
