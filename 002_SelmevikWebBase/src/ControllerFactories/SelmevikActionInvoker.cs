@@ -79,8 +79,9 @@ namespace Selmevik.Web.Base.ControllerFactories
             finally
             {
                 // Channels are aborted and the execution context disposed before the rethrown
-                // exception leaves this method.
-                if (exceptionHappened)
+                // exception leaves this method. Without an execution context there is nothing to
+                // clean up.
+                if (exceptionHappened && ExecutionContext.Current != null)
                 {
                     // Clean up ExecutionContext on internal exception in the Action implementation.
 
