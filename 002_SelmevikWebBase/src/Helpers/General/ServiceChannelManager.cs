@@ -49,7 +49,10 @@ namespace Selmevik.Web.Base.Helpers.General
             // A channel is only created acting as the caller; without a bootstrap token, opening
             // fails.
             if (callerToken == null)
+            {
+                f.Abort();
                 throw new Exception();
+            }
 
             T s = ChannelFactoryOperations.CreateChannelActingAs(f, callerToken);
 
@@ -63,11 +66,14 @@ namespace Selmevik.Web.Base.Helpers.General
         {
             if (!disposed)
             {
-                if (disposing)
+                // Nothing was opened when OpenChannel never succeeded; a faulted factory cannot
+                // be closed, only aborted.
+                if (disposing && this.factory != null)
                 {
-                    // Assumes OpenChannel was called at least once; otherwise factory is null
-                    // here.
-                    this.factory.Close();
+                    if (this.factory.State == CommunicationState.Faulted)
+                        this.factory.Abort();
+                    else
+                        this.factory.Close();
                 }
             }
             disposed = true;
