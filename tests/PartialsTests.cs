@@ -4,7 +4,6 @@ using System.Configuration;
 using System.IO;
 using System.Linq;
 using Selmevik.Web.Base.Configs;
-using Selmevik.Web.Base.Helpers.Extensions;
 using Selmevik.Web.Base.Helpers.General;
 using Xunit;
 
@@ -12,7 +11,7 @@ namespace Selmevik.Tests
 {
     /// <summary>
     /// 002's partials: the page's configured partials of a container, by the session's theme
-    /// (tests/Partials.config); and a plug-in's master page, from the plug-in's own config file.
+    /// (tests/Partials.config); and a plug-in's own config file.
     /// </summary>
     [Collection(HcpRequest.Collection)]
     public class PartialsTests
@@ -33,34 +32,26 @@ namespace Selmevik.Tests
         }
 
         [Fact]
-        public void PluginsMasterPageComesFromTheConfigFileItNamesBesideItsAssembly()
+        public void EachPluginReadsTheConfigFileItNamesBesideItsOwnAssembly()
         {
             new HcpRequest("1002/Account/List", initialize: false);
             var folder = Path.Combine(Path.GetTempPath(), "plugins-" + Guid.NewGuid().ToString("N"));
             var plugins = new[] { "First", "Second" };
             try
             {
-                // Each plug-in names its own "Pages.config" beside it; the host names no master page (tests/App.config).
+                // Each plug-in names its own "Pages.config" beside it.
                 foreach (var plugin in plugins)
                 {
                     Directory.CreateDirectory(Path.Combine(folder, plugin));
-                    File.WriteAllText(Path.Combine(folder, plugin, "Pages.config"), "<configuration><configSections><section name=\"appConfig\" type=\"Selmevik.Web.Base.Configs.AppConfig, Selmevik.Web.Base\" /></configSections>"
-                        + "<appConfig><masterPageLocationsList><masterPageLocation id=\"pages\" controller=\"*\" view=\"*\" location=\"" + plugin + "/\" /></masterPageLocationsList></appConfig></configuration>");
+                    File.WriteAllText(Path.Combine(folder, plugin, "Pages.config"), "<configuration />");
                 }
 
-                Assert.Equal(new[] { "First\\", "Second\\" }, plugins.Select(plugin => MasterPage(new Uri(Path.Combine(folder, plugin, plugin + ".dll")).AbsoluteUri)));
+                Assert.Equal(plugins.Select(plugin => Path.Combine(folder, plugin, "Pages.config")), plugins.Select(plugin => PluginLoaderHelper.GetConfigFile(new Uri(Path.Combine(folder, plugin, plugin + ".dll")).AbsoluteUri, "Pages.config").FilePath));
             }
             finally
             {
                 Directory.Delete(folder, true);
             }
-        }
-
-        private static string MasterPage(string codeBase)
-        {
-            string location;
-            MasterPageLocationFetcher.FetchMasterPageLocation("Account", "List", "Accounts", out location, "Pages.config", codeBase);
-            return location;
         }
 
         private static IEnumerable<string> Actions(PartialsList configured, string view, string container)

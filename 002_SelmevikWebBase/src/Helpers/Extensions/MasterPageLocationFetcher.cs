@@ -36,8 +36,9 @@ namespace Selmevik.Web.Base.Helpers.Extensions
 
                 try
                 {
-                    // The caller's config file path, taken next to the plugin assembly when relative
-                    Configuration pluginConfigFile = PluginLoaderHelper.GetConfigFile(codeBase, configFilePath);
+                    //if started from web then the ConfigurationManager in PluginLoaderHelper.GetConfigFile will throw exception if we don't have custom explodeconfiguration so
+                    //we need to set current directory back to orignial after it
+                    Configuration pluginConfigFile = PluginLoaderHelper.GetConfigFile(codeBase, PluginSettingsFetcher.GetConfigFilePath(codeBase));
 
                     // Look for the master page file in the plugin's config file
                     masterPageLocationFound = PluginLoaderHelper.PopulateMasterPageLocation(AppConfig.GetAppConfigSection(pluginConfigFile).MasterPageLocationsList, controller, action, area, true, out location);

@@ -135,12 +135,12 @@ namespace Selmevik.Web.Base.Helpers.Extensions
 
         private static string GetAssemblyFilePath(string codeBase)
         {
-            // CodeBase is normally a file URI. A UNC share puts the server in Host, so LocalPath
-            // keeps the \\server prefix, while local paths use Path. Both are unescaped so %20
+            // CodeBase is normally a file URI, whose LocalPath keeps the \\server prefix of a UNC
+            // share and gives a drive letter path its local form. Both are unescaped so %20
             // becomes a space.
             UriBuilder uri = new UriBuilder(codeBase);
 
-            return Uri.UnescapeDataString(!string.IsNullOrEmpty(uri.Host) ? uri.Uri.LocalPath : uri.Path);
+            return Uri.UnescapeDataString(uri.Uri.IsFile ? uri.Uri.LocalPath : uri.Path);
         }
     }
 }

@@ -137,7 +137,7 @@ namespace Selmevik.Web.Base.Helpers.General
         {
             UriBuilder uri = new UriBuilder(codeBase);
 
-            return Uri.UnescapeDataString(!string.IsNullOrEmpty(uri.Host) ? uri.Uri.LocalPath : uri.Path);
+            return Uri.UnescapeDataString(uri.Uri.IsFile ? uri.Uri.LocalPath : uri.Path);
         }
     }
 
