@@ -48,6 +48,17 @@ namespace Selmevik.Tests
         }
 
         [Fact]
+        public void OpenedAccountIsTheOneOfTheRoute()
+        {
+            var first = new HcpRequest("1002/Account/List", user: "reseller", initialize: false);
+            Assert.Equal("1002", new AccountData(first.Controller, false).OpenedAccountDetails.Number);
+
+            // The same session on another account's page, with the first account's data cached.
+            var other = new HcpRequest("1003/Account/List", user: "reseller", session: first.SessionState, initialize: false);
+            Assert.Equal("1003", new AccountData(other.Controller, false).OpenedAccountDetails.Number);
+        }
+
+        [Fact]
         public void ServiceNameMapsToTheCoreServiceOfTheAccountsDescription()
         {
             var request = new HcpRequest("1002/Account/List", user: "fjord");

@@ -75,7 +75,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
                 }
 
                 // Stores this instance, so the opened account captured here is reused on later
-                // requests.
+                // requests for the same account.
                 sessionBag["AccountData"] = this;
             }
             else
@@ -85,9 +85,10 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
                 LoggedUserDetails = accountData.LoggedUserDetails;
                 LoggedUserNumberOfSubAccounts = accountData.LoggedUserNumberOfSubAccounts;
 
-                // The cached instance may have been created on a page with no accountID; fill the
-                // opened account in now but do not write it back.
-                if (accountData.OpenedAccountDetails == null)
+                // The cached instance may have been created on a page with no accountID or on
+                // another account's page; fill the opened account in from the route now but do
+                // not write it back.
+                if (accountData.OpenedAccountDetails == null || (routeData.Values.ContainsKey("accountID") && !string.IsNullOrEmpty((string)routeData.Values["accountID"]) && routeData.Values["accountID"].ToString() != accountData.OpenedAccountDetails.Number))
                 {
                     if (routeData.Values.ContainsKey("accountID") && !string.IsNullOrEmpty((string)routeData.Values["accountID"]))
                     {
