@@ -181,6 +181,22 @@ namespace Selmevik.Tests
         }
 
         [Fact]
+        public void PackageWithoutAPackageIdIsListed()
+        {
+            // Account 1001's one package subscription has a PackageNumber but no PackageId.
+            var request = new HcpRequest("1001/Account/List", user: "olsen", initialize: false);
+            request.Context.Application["IsMultiPackageEnabled"] = true;
+
+            var package = PackageSelectHelper.GetHostingPackagesForAccount("1001").Single();
+
+            Assert.Equal("1 Olsen hosting", package.PackageNumber + " " + package.PackageName);
+            Assert.Null(package.PackageId);
+            request.Context.Application["SelmevikClient"] = "tests";
+            request.Context.Application["ApplicationEnvironment"] = "Quo_ta";
+            Assert.False(StorageQuotaHelper.UseEmptyQuotaPath("1001", "1001-hosting"));
+        }
+
+        [Fact]
         public void EachRequestKeepsTheSelectedPackageOfItsAccount()
         {
             var first = new HcpRequest("1002/Account/List", user: "fjord", initialize: false);

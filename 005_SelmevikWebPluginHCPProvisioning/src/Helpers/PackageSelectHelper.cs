@@ -285,7 +285,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
                         FirstWebsite = string.Empty,
                         FTPAccountName = packageFTPAccountName,
                         PackageNumber = packageNumber,
-                        PackageId = s.CustomAttributes["PackageId"],
+                        PackageId = s.CustomAttributes.ContainsKey("PackageId") ? s.CustomAttributes["PackageId"] : null,
                         PackageName = PackageSelectHelper.GetPackageName(s) ?? packageFTPAccountName,
                         PackageItemName = s.ItemName
                     });

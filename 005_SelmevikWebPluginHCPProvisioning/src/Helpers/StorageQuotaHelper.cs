@@ -131,7 +131,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
             // With a package selected, only a subscription whose PackageId custom attribute equals
             // it counts.
             bool emptyQuotaPath = string.IsNullOrEmpty(selectedPackageId) ? allSubscriptions.Any(s => quotaEmptyPathPackagesArray.Contains(s.Item.ArticleNumber)) :
-                allSubscriptions.Any(s => quotaEmptyPathPackagesArray.Contains(s.Item.ArticleNumber) && s.CustomAttributes != null && !string.IsNullOrEmpty(s.CustomAttributes["PackageId"]) && s.CustomAttributes["PackageId"].Equals(selectedPackageId));
+                allSubscriptions.Any(s => quotaEmptyPathPackagesArray.Contains(s.Item.ArticleNumber) && s.CustomAttributes != null && s.CustomAttributes.ContainsKey("PackageId") && !string.IsNullOrEmpty(s.CustomAttributes["PackageId"]) && s.CustomAttributes["PackageId"].Equals(selectedPackageId));
             HttpContext.Current.Session["QuotaEmptyPathSubscriptions_" + accountId + "_" + selectedPackageId] = emptyQuotaPath;
 
             return emptyQuotaPath;
