@@ -254,6 +254,14 @@ namespace Selmevik.Tests
         }
 
         [Fact]
+        public void AddressIsRoutedWithoutItsQuery()
+        {
+            new HcpRequest("1002/Account/List", user: "fjord", initialize: false);
+
+            Assert.Equal("List", new RouteInfo(new Uri("http://127.0.0.1:8400/1002/Account/List?x=1"), "/").RouteData.Values["action"]);
+        }
+
+        [Fact]
         public void QuotaServiceOfTheAccountTellsWhetherTheQuotaIsEnforced()
         {
             var request = new HcpRequest("1002/Account/List", user: "fjord");

@@ -45,13 +45,14 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers {
             private string _pathInfo;
 
             public InternalRequestContext(Uri uri, string applicationPath) {
-                _pathInfo = uri.Query;
+                // The query string is no part of the path that routes match.
+                _pathInfo = string.Empty;
                 // Strips the application path so routes see an app-relative path; a root path of
-                // "/" is left in place.
+                // "/" is left in place, and the application path itself becomes "/".
                 if (!String.IsNullOrEmpty(applicationPath)
                     && uri.AbsolutePath.StartsWith(applicationPath, StringComparison.OrdinalIgnoreCase)
                     && applicationPath != "/") {
-                    _appRelativePath = uri.AbsolutePath.Substring(applicationPath.Length);
+                    _appRelativePath = uri.AbsolutePath.Length > applicationPath.Length ? uri.AbsolutePath.Substring(applicationPath.Length) : "/";
                 }
                 else {
                     _appRelativePath = uri.AbsolutePath;
