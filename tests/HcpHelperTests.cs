@@ -125,6 +125,16 @@ namespace Selmevik.Tests
         }
 
         [Fact]
+        public void EmptyAccountOfTheRouteLeavesTheSessionsAccount()
+        {
+            new HcpRequest("1002/Account/List", user: "fjord");
+            var route = new RouteValueDictionary { { "accountID", "" }, { "controller", "Account" }, { "action", "List" } };
+
+            Assert.Equal(5, PackageLimiter.CheckGlobalAddingPossibilities("Website", route).maxCount);
+            Assert.Equal(3, PackageLimiter.CheckGlobalAddingPossibilitiesForAdding("MySQLDatabase", route).maxCount);
+        }
+
+        [Fact]
         public void LimitationsBecomeCachedPossibilitiesPerTemplate()
         {
             var request = new HcpRequest("1002/Account/List", user: "fjord", initialize: false);

@@ -94,8 +94,8 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
                (HttpContext.Current.Session["currentSessionAccount"] == null || HttpContext.Current.Session["currentSessionAccount"].ToString() == string.Empty))
                 return new GlobalPossibility();
 
-            // An accountID value in the route takes precedence over the session account.
-            string accountID = string.Copy(!routeData.ToList().Any(item => item.Key == "accountID") ? HttpContext.Current.Session["currentSessionAccount"].ToString() : routeData["accountID"].ToString());
+            // A non-empty accountID value in the route takes precedence over the session account.
+            string accountID = string.Copy(!routeData.ToList().Any(item => item.Key == "accountID" && !string.IsNullOrEmpty(routeData["accountID"].ToString())) ? HttpContext.Current.Session["currentSessionAccount"].ToString() : routeData["accountID"].ToString());
 
             // Cached results for this account and service name are returned without calling the
             // core service. Matching ignores case. Entries stay in the session until
@@ -383,13 +383,13 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
         /// <returns></returns>
         public static GlobalPossibility CheckGlobalAddingPossibilitiesForAdding(string SessionServiceName, RouteValueDictionary routeData)
         {
-            if (!routeData.ToList().Any(item => item.Key == "accountID") &&
+            if (!routeData.ToList().Any(item => item.Key == "accountID" && !string.IsNullOrEmpty(routeData["accountID"].ToString())) &&
                 (HttpContext.Current.Session["currentSessionAccount"] == null || HttpContext.Current.Session["currentSessionAccount"].ToString() == string.Empty))
             {
                 return new GlobalPossibility();
             }
 
-            string accountID = string.Copy(!routeData.ToList().Any(item => item.Key == "accountID") ? HttpContext.Current.Session["currentSessionAccount"].ToString() : routeData["accountID"].ToString());
+            string accountID = string.Copy(!routeData.ToList().Any(item => item.Key == "accountID" && !string.IsNullOrEmpty(routeData["accountID"].ToString())) ? HttpContext.Current.Session["currentSessionAccount"].ToString() : routeData["accountID"].ToString());
 
             GlobalPossibility currentGlobalPossibility = new GlobalPossibility();
             currentGlobalPossibility.AccountID = accountID;
