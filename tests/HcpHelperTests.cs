@@ -77,6 +77,14 @@ namespace Selmevik.Tests
         }
 
         [Fact]
+        public void ServiceNameMapsInAnyLetterCase()
+        {
+            new HcpRequest("1002/Account/List", user: "fjord");
+
+            Assert.Equal("CsMySqlDatabase", SelmevikServicesManager.FetchServiceData("MySQL database complex service", "ProvisioningDescriptionGlobal").ServiceName);
+        }
+
+        [Fact]
         public void CommonServiceProviderReadsTheServiceOfTheCurrentRoute()
         {
             new HcpRequest("1002/Account/List", user: "fjord");

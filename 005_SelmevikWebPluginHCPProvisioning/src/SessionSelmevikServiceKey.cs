@@ -22,12 +22,11 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
             return key.ProvisioningDescriptionID.ToLower() == ProvisioningDescriptionID.ToLower() && key.ServiceName.ToLower() == ServiceName.ToLower();
         }
         /// <summary>
-        /// Hashes the raw strings, so keys differing only in case compare equal but can hash
-        /// differently; dictionary lookups may then miss.
+        /// Hashes the lower-cased strings, so keys that compare equal also hash equally.
         /// </summary>
         public override int GetHashCode()
         {
-            return ProvisioningDescriptionID.GetHashCode() ^ ServiceName.GetHashCode();
+            return ProvisioningDescriptionID.ToLower().GetHashCode() ^ ServiceName.ToLower().GetHashCode();
         }
 
 
