@@ -11,6 +11,7 @@ using System.Web.Hosting;
 using System.Web.Mvc;
 using System.Web.Routing;
 using System.Web.SessionState;
+using Microsoft.IdentityModel.Web;
 using Selmevik.Web.Base.Helpers.General;
 using Selmevik.Web.Plugin.HCP.Common;
 using Selmevik.Web.Plugin.HCP.Provisioning;
@@ -277,6 +278,22 @@ namespace Selmevik.Tests
             new HcpRequest("1002/Account/List", user: "fjord", initialize: false);
 
             Assert.Equal("List", new RouteInfo(new Uri("http://127.0.0.1:8400/1002/Account/List?x=1"), "/").RouteData.Values["action"]);
+        }
+
+        [Fact]
+        public void EachSessionStartLeavesOneTokenHandlerOnTheModule()
+        {
+            var request = new HcpRequest("1002/Account/List", user: "fjord", initialize: false);
+            var module = new SessionAuthenticationModule();
+            request.Context.ApplicationInstance = new HttpApplication();
+            typeof(HttpModuleCollection).GetMethod("AddModule", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(request.Context.ApplicationInstance.Modules, new object[] { "SessionAuthenticationModule", module });
+            var handler = new GlobalEventsHandler();
+
+            handler.Session_Start(null, EventArgs.Empty);
+            handler.Session_Start(null, EventArgs.Empty);
+
+            var received = (Delegate)typeof(SessionAuthenticationModule).GetField("SessionSecurityTokenReceived", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(module);
+            Assert.Single(received.GetInvocationList());
         }
 
         [Fact]

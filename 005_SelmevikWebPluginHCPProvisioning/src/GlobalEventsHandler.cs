@@ -223,10 +223,13 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
 		}
 
 		/// <summary>
-		/// Subscribes to token receipt so expired session tokens trigger a federated sign-out.
+		/// Subscribes to token receipt so expired session tokens trigger a federated sign-out. The
+		/// module lives as long as its application instance, so the handler is removed first and
+		/// is held once however many sessions start there.
 		/// </summary>
 		public override void Session_Start(object sender, EventArgs e)
 		{
+			(HttpContext.Current.ApplicationInstance.Modules["SessionAuthenticationModule"] as Microsoft.IdentityModel.Web.SessionAuthenticationModule).SessionSecurityTokenReceived -= new EventHandler<Microsoft.IdentityModel.Web.SessionSecurityTokenReceivedEventArgs>(this.Global_SessionSecurityTokenReceived);
 			(HttpContext.Current.ApplicationInstance.Modules["SessionAuthenticationModule"] as Microsoft.IdentityModel.Web.SessionAuthenticationModule).SessionSecurityTokenReceived += new EventHandler<Microsoft.IdentityModel.Web.SessionSecurityTokenReceivedEventArgs>(this.Global_SessionSecurityTokenReceived);
 
 			// Default is the fallback when no configured theme is both active and unlocked.
