@@ -112,8 +112,9 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
 			    if ("/" != HttpContext.Current.Response.ApplyAppPathModifier("/") &&
 			        AppConfig.Instance.GlobalSettingsList["AllowCookielessSessions"]?.Value.ToLower() == "false")
 			    {
-			        // Both values start as empty strings so ToString works when there is no route
-			        // data. TryGetValue sets them to null when the key is missing.
+			        // Both values start as empty strings. TryGetValue sets them to null when the key
+			        // is missing, which Convert.ToString turns into an empty string again. Only
+			        // Home/SignOut, where the redirect below goes, is let through.
 			        object action = "";
 			        object controller = "";
 			        if (HttpContext.Current.Request.RequestContext.RouteData != null)
@@ -122,7 +123,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
 			            HttpContext.Current.Request.RequestContext.RouteData.Values.TryGetValue("controller", out controller);
 			        }
 
-			        if (controller.ToString() != "Home" && action.ToString() != "SignOut")
+			        if (Convert.ToString(controller) != "Home" || Convert.ToString(action) != "SignOut")
 			        {
 			            Helpers.ActionTrail.HostingControlPanelLogger.LogHostingControlPanelException(new Exception("Blocked request bacause using cookieless session is not allowed."));
 			            HttpContext.Current.Response.Redirect("~/Home/SignOut");
