@@ -174,7 +174,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
 					}
 				}
 			}
-			else if (HttpContext.Current.Request.Params.AllKeys.Any(item => item == "theme"))
+			else if (HttpContext.Current.Session != null && HttpContext.Current.Request.Params.AllKeys.Any(item => item == "theme"))
 			{
 				foreach (Theme theme in AppConfig.Instance.ThemesList)
 				{
