@@ -106,7 +106,6 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
             if (string.IsNullOrEmpty(quotaEmptyPathPackages))
                 return false;
 
-            // Needs a current session; the session write below has no null check.
             var sessionValue = GetEmptyQuotaPathFromSession(accountId, selectedPackageId);
             if (sessionValue.HasValue)
             {
@@ -132,7 +131,10 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
             // it counts.
             bool emptyQuotaPath = string.IsNullOrEmpty(selectedPackageId) ? allSubscriptions.Any(s => quotaEmptyPathPackagesArray.Contains(s.Item.ArticleNumber)) :
                 allSubscriptions.Any(s => quotaEmptyPathPackagesArray.Contains(s.Item.ArticleNumber) && s.CustomAttributes != null && s.CustomAttributes.ContainsKey("PackageId") && !string.IsNullOrEmpty(s.CustomAttributes["PackageId"]) && s.CustomAttributes["PackageId"].Equals(selectedPackageId));
-            HttpContext.Current.Session["QuotaEmptyPathSubscriptions_" + accountId + "_" + selectedPackageId] = emptyQuotaPath;
+            if (HttpContext.Current != null && HttpContext.Current.Session != null)
+            {
+                HttpContext.Current.Session["QuotaEmptyPathSubscriptions_" + accountId + "_" + selectedPackageId] = emptyQuotaPath;
+            }
 
             return emptyQuotaPath;
         }
