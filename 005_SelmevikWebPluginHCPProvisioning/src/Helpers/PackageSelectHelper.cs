@@ -355,9 +355,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 
         public static SelmevikBillingApi.Subscription GetSelectedPackageSubscriptionFromSession()
         {
-            // The check uses the group id key but returns the subscription key, so a stored
-            // subscription is only returned once a group id has been stored too.
-            if (HttpContext.Current != null && HttpContext.Current.Session != null && HttpContext.Current.Session["selectedHostingPackageGroupId"] != null)
+            if (HttpContext.Current != null && HttpContext.Current.Session != null && HttpContext.Current.Session["selectedHostingPackageSubscription"] != null)
             {
                 return (SelmevikBillingApi.Subscription)HttpContext.Current.Session["selectedHostingPackageSubscription"];
             }
