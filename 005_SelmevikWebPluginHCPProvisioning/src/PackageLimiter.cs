@@ -492,9 +492,8 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
             catch (Exception ex)
             {
                 HostingControlPanelLogger.LogHostingControlPanelException(ex);
-                // On an exception, the partly filled result is returned without the final reset of
-                // maxCount to 0.
-                return currentGlobalPossibility;
+                // On an exception, a not-possible result with maxCount 0 is returned.
+                return new GlobalPossibility() { AccountID = accountID, maxCount = 0, ServiceName = SessionServiceName };
             }
 
 
