@@ -375,7 +375,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
             catch (Exception exc)
             {
                 HostingControlPanelLogger.LogHostingControlPanelException(exc);
-                return Response;
+                return string.Empty;
             }
         }
 
