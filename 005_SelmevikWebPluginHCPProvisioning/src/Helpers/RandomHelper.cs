@@ -14,21 +14,23 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
         /// </summary>
         public static int RandomNumber(int min, int max)
         {
-            RNGCryptoServiceProvider provider = new RNGCryptoServiceProvider();
-
-            return NextInt(provider, min, max);
+            using (RNGCryptoServiceProvider provider = new RNGCryptoServiceProvider())
+            {
+                return NextInt(provider, min, max);
+            }
         }
 
         public static string RandomString(int size, bool lowerCase)
         {
             StringBuilder builder = new StringBuilder();
-            RNGCryptoServiceProvider provider = new RNGCryptoServiceProvider();
-
-            for (int i = 0; i < size; i++)
+            using (RNGCryptoServiceProvider provider = new RNGCryptoServiceProvider())
             {
-                // 65 is 'A'; adding 0 to 25 gives an uppercase letter A to Z.
-                char ch = Convert.ToChar(65 + NextInt(provider, 0, 26));
-                builder.Append(ch);
+                for (int i = 0; i < size; i++)
+                {
+                    // 65 is 'A'; adding 0 to 25 gives an uppercase letter A to Z.
+                    char ch = Convert.ToChar(65 + NextInt(provider, 0, 26));
+                    builder.Append(ch);
+                }
             }
             if (lowerCase)
                 return builder.ToString().ToLower();
