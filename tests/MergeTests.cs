@@ -78,6 +78,9 @@ namespace Selmevik.Tests
             // The reseller manages 2002, so no credentials are asked; 2004 has no subscriptions.
             Assert.Equal("{\"status\":false,\"Service\":\"2004-domain\"}", merge.Post("MergeServices", "account=2002&username=&password=&services=2004-domain"));
             Assert.Equal("true", merge.Get("IsAccountEmpty"));
+            // A plain link to the action leaves the account as it is.
+            merge.Get("TerminateAccount");
+            Assert.Contains("2004|2004", merge.Site.Page("Account/SearchSimpleAutocomplete?q=2004"));
             Assert.Equal("true", merge.Post("TerminateAccount", string.Empty));
             Assert.DoesNotContain("2004|2004", merge.Site.Page("Account/SearchSimpleAutocomplete?q=2004"));
         }

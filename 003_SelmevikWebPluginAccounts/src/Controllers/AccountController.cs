@@ -673,6 +673,8 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
         }
 
         [SelmevikProvisioningAuthorize(Operation = "Customers/Write", SkipAccountCheck = true)]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult TerminateAccount()
         {
             bool terminateResult = false;

@@ -255,7 +255,7 @@
             return;
         }
 
-        merge.send('POST', merge.url('TerminateAccount'), '', function (terminated) {
+        merge.send('POST', merge.url('TerminateAccount'), '__RequestVerificationToken=' + encodeURIComponent(merge.form.__RequestVerificationToken.value), function (terminated) {
             document.getElementById('terminateResult').textContent = terminated ? 'The account is terminated.' : 'The account could not be terminated.';
         });
     };
