@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Selmevik.Tests
@@ -63,7 +64,7 @@ namespace Selmevik.Tests
             Assert.Contains("<dd>Per Pakke</dd>", text);
             Assert.DoesNotContain("<h2>Billing address</h2>", text);
             Assert.Contains("2 declines left", text);
-            var confirmed = site.Get("Confirmation/Confirm");
+            var confirmed = Submit(site, text, "Confirmation/Confirm");
             Assert.Equal(Site.Address, confirmed.Headers.Location);
             Assert.Contains("<h1 id=\"Loader\">", site.Page("Account/List"));
             Assert.Contains("3 declines left", site.Page("Confirmation/PersonalInformation"));
@@ -131,12 +132,27 @@ namespace Selmevik.Tests
         {
             var site = new Site();
             Assert.Contains("2 declines left", site.SignIn("Confirmation/PersonalInformation", "varde", "varde-pass").Content.ReadAsStringAsync().Result);
+            // A plain link to the action counts no decline.
+            site.Get("Confirmation/Decline");
+            var page = site.Page("Confirmation/PersonalInformation");
+            Assert.Contains("2 declines left", page);
 
             foreach (var left in new[] { 1, 3 })
             {
-                site.Get("Confirmation/Decline");
-                Assert.Contains(left + " declines left", site.Page("Confirmation/PersonalInformation"));
+                Submit(site, page, "Confirmation/Decline");
+                page = site.Page("Confirmation/PersonalInformation");
+                Assert.Contains(left + " declines left", page);
             }
+        }
+
+        /// <summary>
+        /// Posts the confirmation form of the page to the action, as its buttons do, with the
+        /// page's anti-forgery token.
+        /// </summary>
+        private static HttpResponseMessage Submit(Site site, string page, string action)
+        {
+            var token = Regex.Match(page, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+            return site.Send(new HttpRequestMessage(HttpMethod.Post, action) { Content = new FormUrlEncodedContent(new Dictionary<string, string> { { "__RequestVerificationToken", token } }) });
         }
 
         /// <summary>

@@ -86,6 +86,8 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
             return View(data);
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Confirm()
         {
             Billing.Account loggedAccount = null;
@@ -111,6 +113,8 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
             return Redirect(HttpContext.Application["HostingControlPanelRawURL"].ToString());
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Decline()
         {
             Billing.Account loggedAccount = null;

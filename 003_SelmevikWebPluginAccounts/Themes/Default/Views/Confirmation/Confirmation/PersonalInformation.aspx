@@ -35,14 +35,15 @@
 <% } %>
 </table>
 <p><a id="editInBilling" href="<%: ViewData["BillingCustomerPanelAddressURL"] %>">Edit in the billing panel</a></p>
-<p>
-    <a id="confirm" href="<%= Url.Content("~/Confirmation/Confirm") %>">Confirm</a>
+<form id="confirmation" method="post" action="<%= Url.Content("~/Confirmation/Confirm") %>">
+    <%= Html.AntiForgeryToken() %>
+    <button type="submit" id="confirm">Confirm</button>
 <% if (!Model.HideDeclineButton) { %>
-    <a id="decline" href="<%= Url.Content("~/Confirmation/Decline") %>">Decline</a>
+    <button type="submit" id="decline" formaction="<%= Url.Content("~/Confirmation/Decline") %>">Decline</button>
     <span id="declinesLeft"><%: ViewData["NumOfDeclineLeft"] %> declines left</span>
 <% if (ViewData["TerminateAccountWhenDeclineNumReached"] is bool && (bool)ViewData["TerminateAccountWhenDeclineNumReached"]) { %>
     <strong id="terminateWarning">When no declines are left, declining terminates the account.</strong>
 <% } %>
 <% } %>
-</p>
+</form>
 </asp:Content>
