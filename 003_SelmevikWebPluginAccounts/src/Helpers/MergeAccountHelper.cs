@@ -402,30 +402,36 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
                 throw new Exception("Cannot check validation attempts without account name.");
             }
 
-            if (!CacheManager.Contains(item.Key))
+            // The two-hour sliding expiration is renewed on every read and write, so the
+            // failure count drops only after two hours without any attempt on this key.
+            var policy = new CacheItemPolicy
             {
-                // The two-hour sliding expiration is renewed on every read and write, so the
-                // failure count drops only after two hours without any attempt on this key.
-                var policy = new CacheItemPolicy
+                SlidingExpiration = TimeSpan.FromHours(2)
+            };
+
+            // The cache is shared by all requests: the count is read, raised and stored under a
+            // lock, so concurrent attempts on the same key are all counted.
+            lock (CacheManager)
+            {
+                if (!CacheManager.Contains(item.Key))
                 {
-                    SlidingExpiration = TimeSpan.FromHours(2)
-                };
+                    CacheManager.Add(item, policy);
+                }
 
-                CacheManager.Add(item, policy);
+                // The stored count starts as whatever the caller put in the CacheItem, because Add
+                // keeps an existing entry and only inserts when the key is absent; an entry that
+                // expired in between starts there again.
+                attempts = (int)(CacheManager.Get(item.Key) ?? item.Value);
+
+                // Only failed attempts raise the count; a successful validation leaves it as it
+                // was and never resets it, so failures add up until the entry expires.
+                if (!currentAttemptValid)
+                {
+                    attempts++;
+                }
+
+                CacheManager.Set(item.Key, attempts, policy);
             }
-
-            // The stored count starts as whatever the caller put in the CacheItem, because Add
-            // keeps an existing entry and only inserts when the key is absent.
-            attempts = (int)CacheManager.Get(item.Key);
-
-            // Only failed attempts raise the count; a successful validation leaves it as it was
-            // and never resets it, so failures add up until the entry expires.
-            if (!currentAttemptValid)
-            {
-                attempts++;
-            }
-
-            CacheManager[item.Key] = attempts;
 
             // With a limit of 20, the 20th failure already makes this false. Example: a stored 19
             // plus one failure gives 20, and 20 < 20 is false.
