@@ -86,6 +86,16 @@ namespace Selmevik.Tests
         }
 
         [Fact]
+        public void WebsiteWhoseMailSupportHasNoMailDomainMoves()
+        {
+            var merge = new MergeSession("kystlys", "2001");
+
+            Assert.Equal("{\"status\":true,\"isContentFound\":false,\"message\":\"\"}", merge.Get("CheckContent?services=2001-web-org"));
+            Assert.Equal("{\"status\":false,\"Service\":\"2001-web-org\"}", merge.Post("MergeServices", Target + "&services=2001-web-org"));
+            Assert.Contains("\"Domain|kystlys.org\",\"CsLinuxWebsite\"", new MergeSession("nordnett", "2002").Get("SearchMergeableServices"));
+        }
+
+        [Fact]
         public void TargetNeedsItsOwnersPasswordUnlessTheUserManagesIt()
         {
             var owner = new MergeSession("kystlys", "2001");

@@ -238,9 +238,10 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
                     return;
                 }
 
-                // Mail services under MailDomain are removed before their CsMailSupport parent. If
-                // CsMailSupport has no MailDomain child, this throws a NullReferenceException.
-                var mailServices = mailService.ChildServices.FirstOrDefault(s => s.Service.name == "MailDomain").ChildServices.ToList();
+                // Mail services under MailDomain are removed before their CsMailSupport parent. A
+                // CsMailSupport without a MailDomain child has none to remove.
+                var mailDomain = mailService.ChildServices.FirstOrDefault(s => s.Service.name == "MailDomain");
+                var mailServices = mailDomain != null ? mailDomain.ChildServices.ToList() : new List<ServiceTree>();
                 foreach (var mailServ in mailServices)
                 {
                     commandExecutor.ExecuteCommand(new RemoveServiceCommand(mailServ.Service));

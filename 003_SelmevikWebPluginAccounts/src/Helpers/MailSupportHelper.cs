@@ -48,12 +48,12 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
                 mainPackageNumber = mainPackageBase.properties.First(p => p.Name == "PackageNumber").propStringValue;
             }
 
-            // The source tree must contain a MailDomain child; First throws otherwise.
-            ServiceTree sourceMailDomain = sourceMailSupportTree.ChildServices.First(s => s.Service.name == "MailDomain");
+            // A source without a MailDomain child has no mail services to copy.
+            ServiceTree sourceMailDomain = sourceMailSupportTree.ChildServices.FirstOrDefault(s => s.Service.name == "MailDomain");
             // Children are added in descending name order, so MailAccount runs before Forwarder,
             // DomainAlias and Catchall. Changing the ordering changes which services exist when
             // later ones are created.
-            var childsToAdd = sourceMailDomain.ChildServices.OrderByDescending(cs => cs.Service.name).ToList();
+            var childsToAdd = sourceMailDomain != null ? sourceMailDomain.ChildServices.OrderByDescending(cs => cs.Service.name).ToList() : new List<ServiceTree>();
 
             string mailDomainName = targetMailDomain.properties.First(p => p.Name == "Domain").propStringValue;
             foreach (ServiceTree child in childsToAdd)
@@ -220,8 +220,9 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
             }
 
             ProvisioningService mailDomain = GeneralHelper.GetServicesByPath("MailDomain", string.Empty, mailSupport, accountName, coreApi).FirstOrDefault();
-            // Returns true if at least one MailAccount exists under the first mail domain found.
-            return GeneralHelper.GetServicesByPath("MailAccount", string.Empty, mailDomain, accountName, coreApi).Any();
+            // Returns true if at least one MailAccount exists under the first mail domain found;
+            // mail support without a mail domain has none.
+            return mailDomain != null && GeneralHelper.GetServicesByPath("MailAccount", string.Empty, mailDomain, accountName, coreApi).Any();
         }
 
         public static string GetDomainAliasTargetDomain(ProvisioningService service, string accountName, ICoreApi coreApi)
@@ -233,9 +234,9 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
             }
 
             ProvisioningService mailDomain = GeneralHelper.GetServicesByPath("MailDomain", string.Empty, mailSupport, accountName, coreApi).FirstOrDefault();
-            ProvisioningService domainAlias = GeneralHelper.GetServicesByPath("DomainAlias", string.Empty, mailDomain, accountName, coreApi).FirstOrDefault();
-            // Returns null when the package has no mail support or no domain alias. Only the first
-            // alias found is considered.
+            ProvisioningService domainAlias = mailDomain == null ? null : GeneralHelper.GetServicesByPath("DomainAlias", string.Empty, mailDomain, accountName, coreApi).FirstOrDefault();
+            // Returns null when the package has no mail support, no mail domain or no domain
+            // alias. Only the first alias found is considered.
             if (domainAlias == null)
             {
                 return null;
