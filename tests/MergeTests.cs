@@ -10,6 +10,7 @@ using System.Web;
 using Selmevik.Web.Plugin.Accounts.Helpers;
 using Selmevik.Web.Plugin.Accounts.Interfaces;
 using Selmevik.Web.Plugin.ServiceReferences;
+using Selmevik.Web.Plugin.ServiceReferences.CoreAPI;
 using Xunit;
 
 namespace Selmevik.Tests
@@ -17,8 +18,8 @@ namespace Selmevik.Tests
     /// <summary>
     /// The Accounts plug-in's merge jobs (003) and the merge hooks of 006 (TestPlugin, which the
     /// site's Accounts settings name) on the running site, over the second reseller's accounts of
-    /// the backend stand-in: 2001 gives services to 2002, 2003's credentials get locked out and
-    /// 2004 is emptied and terminated. Each test moves services of its own, so the order of the
+    /// the backend stand-in: 2001 gives services to 2002, 2003's credentials get locked out (and
+    /// it gives 2002 a database without properties) and 2004 is emptied and terminated. Each test moves services of its own, so the order of the
     /// tests does not matter.
     /// </summary>
     public class MergeTests
@@ -93,6 +94,19 @@ namespace Selmevik.Tests
             Assert.Equal("{\"status\":true,\"isContentFound\":false,\"message\":\"\"}", merge.Get("CheckContent?services=2001-web-org"));
             Assert.Equal("{\"status\":false,\"Service\":\"2001-web-org\"}", merge.Post("MergeServices", Target + "&services=2001-web-org"));
             Assert.Contains("\"Domain|kystlys.org\",\"CsLinuxWebsite\"", new MergeSession("nordnett", "2002").Get("SearchMergeableServices"));
+        }
+
+        [Fact]
+        public void DatabaseWithoutPropertiesMovesIntoTheTargetsPackage()
+        {
+            var merge = new MergeSession("skjermet", "2003");
+
+            Assert.Equal("{\"status\":false,\"Service\":\"2003-database\"}", merge.Post("MergeServices", Target + "&services=2003-database"));
+            // System.Web started as HcpRequest starts it keeps this assembly's configuration.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(HcpRequest).TypeHandle);
+            HttpContext.Current = null;
+            var databases = SelmevikServiceChannelManager.GetCoreService(false).FindServicesByPath(new[] { new ServiceSearchCriteria { ServiceName = "CsDatabase" } }, null, "2002", null, true);
+            Assert.All(databases, database => Assert.Equal("2002-hosting", database.packageId));
         }
 
         [Fact]

@@ -37,6 +37,12 @@ namespace Selmevik.Web.Plugin.Accounts.ServiceCommands.Commands
         public override ProvisioningService Execute(ICoreApi coreApi)
         {
             var service = coreApi.CreateService(this.sourceService.name, targetParentService, targetAccount);
+            // The package id is set whatever properties the source has or the overrides give.
+            if (!string.IsNullOrEmpty(targetPackageId))
+            {
+                service.packageId = targetPackageId;
+            }
+
             foreach (var property in this.sourceService.properties)
             {
                 // An override key wins over the source value; an override with a null or empty
@@ -48,12 +54,6 @@ namespace Selmevik.Web.Plugin.Accounts.ServiceCommands.Commands
                         service.properties.First(p => p.Name == property.Name).propStringValue = propertiesToOverride[property.Name];
                 }
                 else {
-                    // The package id is set inside the loop, so it is only applied when at least
-                    // one source property is not overridden.
-                    if (!string.IsNullOrEmpty(targetPackageId))
-                    {
-                        service.packageId = targetPackageId;
-                    }
                     service.properties.First(p => p.Name == property.Name).propStringValue = property.propStringValue;
                 }
 
