@@ -154,14 +154,13 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
                 commandExecutor.ExecuteCommand(new RemoveServiceCommand(targetMsExchangeMail));
             }
 
-            // The organization lookup below runs on the parent service, not on the freshly added
-            // Exchange support. It removes every organization found there before the source ones
-            // are recreated.
+            // The organization lookup below runs on the freshly added Exchange support. It removes
+            // every organization found there before the source ones are recreated.
             targetMsExchangeMail = commandExecutor.ExecuteCommand(new AddServiceCommand(sourceServiceTree.Service, null, targetParentService, targetAccount)) as ProvisioningService;
 
-            // Organizations are looked up from the parent service, so the ones removed here are
-            // those found from that level.
-            List<ProvisioningService> targetMSEM = GeneralHelper.GetServicesByPath("MsExchangeOrganization", string.Empty, targetParentService, targetAccount, commandExecutor.coreApi);
+            // Organizations the new Exchange support already holds are removed, so the copied ones
+            // are not added alongside them.
+            List<ProvisioningService> targetMSEM = GeneralHelper.GetServicesByPath("MsExchangeOrganization", string.Empty, targetMsExchangeMail, targetAccount, commandExecutor.coreApi);
             foreach (ProvisioningService targetS in targetMSEM)
             {
                 commandExecutor.ExecuteCommand(new RemoveServiceCommand(targetS));
