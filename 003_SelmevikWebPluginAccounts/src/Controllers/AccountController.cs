@@ -63,7 +63,7 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
             ClaimsIdentity identity = Thread.CurrentPrincipal.Identity as ClaimsIdentity;
 
             Claim groupClaim = identity.Claims.Where(c => c.ClaimType == @"http://schemas.selmevik.com/selmevik/2009/04/identity/claims/groups").FirstOrDefault();
-            if (groupClaim.Value == "AccountOwner" &&
+            if (groupClaim != null && groupClaim.Value == "AccountOwner" &&
                 this.hasNonTerminatedPackageSubscriptions(identity.Name) &&
                 (this.showLandingPage(identity.Name) || !this.isProvisioned(identity.Name)))
             {
