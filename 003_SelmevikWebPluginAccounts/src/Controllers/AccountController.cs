@@ -541,11 +541,11 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult ValidateUser(string account, string username, string password)
         {
-            string cacheKey = string.Format("merge_account:{0}", account.ToLower());
-            CacheItem item = new CacheItem(cacheKey, 0);
-
             try
             {
+                string cacheKey = string.Format("merge_account:{0}", account.ToLower());
+                CacheItem item = new CacheItem(cacheKey, 0);
+
                 return Json(MergeAccountHelper.ValidateUser(account, username, password, item), JsonRequestBehavior.AllowGet);
             }
             catch (SelmevikServerSideValidationException selmevikException)
