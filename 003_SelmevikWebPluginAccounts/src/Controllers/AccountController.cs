@@ -657,7 +657,7 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
         [SelmevikProvisioningAuthorize(Operation = "Customers/Read", SkipAccountCheck = true)]
         public ActionResult IsAccountEmpty()
         {
-            bool foundNegativeResult = true;
+            bool foundNegativeResult = false;
 
             try
             {
