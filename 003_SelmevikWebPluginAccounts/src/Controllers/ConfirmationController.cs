@@ -77,6 +77,10 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
 					this.ConfirmPersonalInformation(selmevikAccountApiClient, selmevikAccount, loggedAccount.Number);
 				}
             }
+            catch (HttpException)
+            {
+                throw;
+            }
             catch (Exception ex)
             {
                 HostingControlPanelLogger.LogHostingControlPanelException(ex);
@@ -105,6 +109,10 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
 
                 this.ConfirmPersonalInformation(selmevikAccountApiClient, selmevikAccount, loggedAccount.Number);
             }
+            catch (HttpException)
+            {
+                throw;
+            }
             catch (Exception ex)
             {
                 HostingControlPanelLogger.LogHostingControlPanelException(ex);
@@ -122,6 +130,10 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
             {
                 AccountData accountData = new AccountData(this, false);
                 loggedAccount = accountData.LoggedUserDetails;
+                if (loggedAccount == null)
+                {
+                    throw new HttpException(401, string.Empty);
+                }
 
                 AccountAPI.ISelmevikAccountApi selmevikAccountApiClient = SelmevikServiceChannelManager.GetAccountService();
                 AccountAPI.Account selmevikAccount = selmevikAccountApiClient.GetAccountById(new Guid(loggedAccount.Id));
@@ -166,6 +178,10 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
                 }
 
                 return RedirectToAction("SignOut", "Home", new { id = "root" });
+            }
+            catch (HttpException)
+            {
+                throw;
             }
             catch (Exception ex)
             {
