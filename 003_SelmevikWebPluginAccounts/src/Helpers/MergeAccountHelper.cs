@@ -596,12 +596,12 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
 
                 if (domainRegDomains != null && domainRegDomains.Any())
                 {
-                    // Registered domains are added after the page without paging, so every page
-                    // holds them all and itemCount counts them once on top of the regular
-                    // services. Example: 15 regular and 3 domains give itemCount 18 and 13 items
-                    // on page 0 with size 10.
+                    // Registered domains follow the regular services and are paged with them, so
+                    // itemCount counts them once on top of the regular services. Example: 15
+                    // regular and 3 domains give itemCount 18, 10 items on page 0 and 8 on page 1
+                    // with size 10.
                     itemCount += domainRegDomains.Count();
-                    availableMergeableServices.AddRange(domainRegDomains);
+                    availableMergeableServices = regularServices.Concat(domainRegDomains).Skip(pageNumber * pageSize).Take(pageSize).ToList();
                 }
             }
             else
