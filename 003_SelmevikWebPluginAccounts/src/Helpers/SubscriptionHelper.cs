@@ -79,7 +79,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
                         // The move stops if the target has no grouped subscription for the
                         // package, and subscriptions already updated earlier in the loop stay
                         // moved.
-                        throw new Exception($"Cannot load PackageGroupId for account: '{targetAccount}'.");
+                        throw new Exception($"Cannot load PackageGroupId for account: '{targetAccount.Name}'.");
                     }
                     subscription.CustomAttributes["PackageGroupId"] = pckg.CustomAttributes["PackageGroupId"];
                 }
