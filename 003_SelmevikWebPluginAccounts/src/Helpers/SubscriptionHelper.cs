@@ -177,6 +177,11 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
                 package = billingApi.GetSubscriptionByFriendlyId(packageFriendlyId, acc);
             }
 
+            if (package == null)
+            {
+                throw new Exception("Cannot proceed - target package cannot be loaded.");
+            }
+
             // Returns null when the chosen package has no PackageId attribute.
             return package.CustomAttributes.ContainsKey("PackageId") ? package.CustomAttributes["PackageId"] : null;
         }
