@@ -166,7 +166,8 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
 
             if (file.StartsWith("http://", StringComparison.InvariantCultureIgnoreCase) || file.StartsWith("https://", StringComparison.InvariantCultureIgnoreCase))
             {
-                response = Download.DownloadWebPage(file);
+                // Only the site's own files are combined; other addresses are not fetched.
+                return "Access denied!";
             }
             else
             {
@@ -191,6 +192,9 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
                 }
                 // Not lower-cased, here and below, for Linux: its file names are case-sensitive.
                 var systemFullName = HttpContext.Current.Server.MapPath(URL.StripQueryString(path));
+                // Only the site's own files are read; MapPath leaves ".." segments in place.
+                if (!Path.GetFullPath(systemFullName).StartsWith(HttpRuntime.AppDomainAppPath, StringComparison.Ordinal))
+                    return "Access denied!";
 
                 if (File.Exists(systemFullName))
                 {
@@ -212,6 +216,8 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
                             path = URL.RootURL + context.Application[this.HandlerGlobalSettingKey].ToString().Replace("{theme}", "Default").Trim(new char[] { ' ', '/', '\\' }) + "/" + pathInTheme;
                         }
                         systemFullName = HttpContext.Current.Server.MapPath(URL.StripQueryString(path));
+                        if (!Path.GetFullPath(systemFullName).StartsWith(HttpRuntime.AppDomainAppPath, StringComparison.Ordinal))
+                            return "Access denied!";
 
                         if (File.Exists(systemFullName))
                         {
