@@ -83,7 +83,9 @@ namespace Selmevik.Tests
         public void ThemeStylesAreCombinedMinifiedAndCompressed()
         {
             var site = new Site();
-            var link = Regex.Match(site.Page("Error/NotFound"), "href=\"(/css.axd[^\"]+)\"").Groups[1].Value.Replace("&amp;", "&");
+            var page = site.Page("Error/NotFound");
+            var link = Regex.Match(page, "href=\"(/css.axd[^\"]+)\"").Groups[1].Value.Replace("&amp;", "&");
+            Assert.Matches("href=\"/css.axd\\?f=Content%2fprint.css[^\"]*\" media=\"print\"", page);
 
             var request = new HttpRequestMessage(HttpMethod.Get, link);
             request.Headers.AcceptEncoding.ParseAdd("gzip");

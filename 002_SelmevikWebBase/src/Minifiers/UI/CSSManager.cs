@@ -113,8 +113,8 @@ namespace Selmevik.Web.Base.Minifiers.UI
                     outURL = URL.AddQuery(outURL, string.Format("d={0}", daystoCache));
 
                     // The combined link is given DaysToCache 0 and Minify false, so its generated
-                    // URL is used as it stands.
-                    sbStyles.Append(new CSSReference(outURL) { DaysToCache = 0, Minify = false }.ToString());
+                    // URL is used as it stands; it takes the media of the group's first file.
+                    sbStyles.Append(new CSSReference(outURL) { DaysToCache = 0, Minify = false, Media = tmpCss.Media }.ToString());
                 }
                 else
                 {
