@@ -118,9 +118,7 @@ namespace Selmevik.Web.Base.Minifiers.UI
                 }
                 else
                 {
-                    // ToString output is passed as a format string here, so braces in it are read
-                    // as format items.
-                    sbStyles.AppendFormat(cssReference.ToString());
+                    sbStyles.Append(cssReference.ToString());
                     output.Add(cssReference.UniqueKey);
                 }
             }

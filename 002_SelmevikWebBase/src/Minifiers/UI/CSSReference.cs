@@ -71,7 +71,7 @@ namespace Selmevik.Web.Base.Minifiers.UI
                 {
                     // The media match ignores case, so "print" and "Print" both count. A list such
                     // as "print, screen" does not.
-                    return Media.ToUpper() == "PRINT";
+                    return Media.ToUpperInvariant() == "PRINT";
                 }
             }
         }
