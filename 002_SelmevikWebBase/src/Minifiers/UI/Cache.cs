@@ -14,6 +14,11 @@ namespace Selmevik.Web.Base.Minifiers.UI
     {
         public const string CachedItemsListKey = "CachedItems";
 
+        /// <summary>
+        /// Guards the shared tracking list, which concurrent requests change.
+        /// </summary>
+        private static readonly object CachedItemsLock = new object();
+
         public static bool Contains(string strKey)
         {
             if (HttpContext.Current == null)
@@ -58,12 +63,16 @@ namespace Selmevik.Web.Base.Minifiers.UI
             if (HttpContext.Current == null)
                 return;
 
-            // Cache.Add does not replace an existing entry, so the old one is removed first; this
-            // also keeps the key from being listed twice.
-            Remove(strKey);
-            var colItems = GetCachedItemList();
-            colItems.Add(strKey);
-            SaveCachedItemList(colItems);
+            // Cache.Add does not replace an existing entry, so the old one is removed first. The key
+            // of an expired entry is still listed (Remove skips it), so it is listed only once.
+            lock (CachedItemsLock)
+            {
+                Remove(strKey);
+                var colItems = GetCachedItemList();
+                if (!colItems.Contains(strKey))
+                    colItems.Add(strKey);
+                SaveCachedItemList(colItems);
+            }
                 
             // Entries are NotRemovable, so memory pressure does not evict them, but expiry and
             // dependencies still do.
@@ -80,23 +89,29 @@ namespace Selmevik.Web.Base.Minifiers.UI
             if (!Contains(strKey))
                 return;
 
-            var colItems = GetCachedItemList();
-            colItems.Remove(strKey);
-            SaveCachedItemList(colItems);
+            lock (CachedItemsLock)
+            {
+                var colItems = GetCachedItemList();
+                colItems.Remove(strKey);
+                SaveCachedItemList(colItems);
+            }
 
             System.Web.HttpContext.Current.Cache.Remove(strKey);
         }
 
         public static void ClearAllItemsInCache()
         {
-            // Only keys still present are removed; expired keys in the list are skipped.
-            foreach (var cachedKey in GetCachedItemList().Where(Contains))
+            lock (CachedItemsLock)
             {
-                System.Web.HttpContext.Current.Cache.Remove(cachedKey);
-            }
+                // Only keys still present are removed; expired keys in the list are skipped.
+                foreach (var cachedKey in GetCachedItemList().Where(Contains))
+                {
+                    System.Web.HttpContext.Current.Cache.Remove(cachedKey);
+                }
 
-            if(Contains(CachedItemsListKey))
-                System.Web.HttpContext.Current.Cache.Remove(CachedItemsListKey);
+                if(Contains(CachedItemsListKey))
+                    System.Web.HttpContext.Current.Cache.Remove(CachedItemsListKey);
+            }
         }
 
         private static List<string> GetCachedItemList()
