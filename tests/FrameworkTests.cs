@@ -1,10 +1,12 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using Selmevik.Web.Base.Minifiers.Settings;
 using Xunit;
 
 namespace Selmevik.Tests
@@ -119,6 +121,25 @@ namespace Selmevik.Tests
 
             Assert.Contains("var selmevik=selmevik||{}", script);
             Assert.DoesNotContain("//", script);
+        }
+
+        [Fact]
+        public void SettingsGiveTheirValueOrTheDefault()
+        {
+            var settings = new SettingsCollection(new SettingsList { new SettingsNameValuePair { Name = "CSSCombineHandler.Minify", Value = "false" } });
+
+            Assert.Equal("CSSCombineHandler.Minify", settings.Single().Name);
+            Assert.Equal("default", settings["CSSCombineHandler.NoSuchSetting", "default"]);
+            Assert.Equal(7, new SettingsCollection()["CSSCombineHandler.NoSuchSetting", 7]);
+        }
+
+        /// <summary>Settings kept in a list, which enumerates them untyped.</summary>
+        private class SettingsList : ArrayList, ISettingsSource
+        {
+            public ISetting Get(string field)
+            {
+                return this.Cast<ISetting>().FirstOrDefault(setting => setting.Name == field);
+            }
         }
 
         private static string Gunzip(HttpResponseMessage response)

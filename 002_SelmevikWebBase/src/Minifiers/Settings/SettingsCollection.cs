@@ -12,6 +12,7 @@ namespace Selmevik.Web.Base.Minifiers.Settings
 
         public SettingsCollection()
         {
+            settingsSource = new SettingsSourceAppSettings();
         }
 
         public SettingsCollection(ISettingsSource source)
@@ -227,7 +228,7 @@ namespace Selmevik.Web.Base.Minifiers.Settings
         public T GetValue<T>(string settingName, T defaultValue)
         {
             ISetting setting = Get(settingName);
-            if (setting.Value == null)
+            if (setting == null || setting.Value == null)
                 return defaultValue;
             return (T)Convert.ChangeType(setting.Value, typeof(T));
         }
@@ -248,7 +249,11 @@ namespace Selmevik.Web.Base.Minifiers.Settings
         /// </summary>
         public IEnumerator<ISetting> GetEnumerator()
         {
-            return settingsSource.GetEnumerator() as IEnumerator<ISetting>;
+            // A source enumerates untyped: its settings, or (the AppSettings) only their names.
+            foreach (var item in settingsSource)
+            {
+                yield return item as ISetting ?? Get(Convert.ToString(item));
+            }
         }
 
         #region IEnumerable Members
