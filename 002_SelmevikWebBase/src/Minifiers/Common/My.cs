@@ -5,6 +5,8 @@ namespace Selmevik.Web.Base.Minifiers.Common
 {
     public class My
     {
+        private static readonly object SyncRoot = new object();
+
         private static IUnityContainer container;
 
         /// <summary>
@@ -14,12 +16,15 @@ namespace Selmevik.Web.Base.Minifiers.Common
         {
             get
             {
-                if (container == null)
+                lock (SyncRoot)
                 {
-                    container = new UnityContainer();
-                }
+                    if (container == null)
+                    {
+                        container = new UnityContainer();
+                    }
 
-                return container;
+                    return container;
+                }
             }
         }
 
@@ -29,16 +34,19 @@ namespace Selmevik.Web.Base.Minifiers.Common
         {
             get
             {
-                if (settings == null)
+                lock (SyncRoot)
                 {
-                    // Registered just before the first resolve, so Settings always reads through
-                    // SettingsSourceAppSettings and is built only once.
-                    TypeContainer.RegisterType<ISettingsSource, SettingsSourceAppSettings>();
+                    if (settings == null)
+                    {
+                        // Registered just before the first resolve, so Settings always reads
+                        // through SettingsSourceAppSettings and is built only once.
+                        TypeContainer.RegisterType<ISettingsSource, SettingsSourceAppSettings>();
 
-                    settings = new SettingsCollection(TypeContainer.Resolve<ISettingsSource>());
+                        settings = new SettingsCollection(TypeContainer.Resolve<ISettingsSource>());
+                    }
+
+                    return settings;
                 }
-
-                return settings;
             }
         }
     }
