@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Web.Mvc;
 using Selmevik.Web.Base.Minifiers.Settings;
 using Xunit;
 
@@ -131,6 +132,14 @@ namespace Selmevik.Tests
             Assert.Equal("CSSCombineHandler.Minify", settings.Single().Name);
             Assert.Equal("default", settings["CSSCombineHandler.NoSuchSetting", "default"]);
             Assert.Equal(7, new SettingsCollection()["CSSCombineHandler.NoSuchSetting", 7]);
+        }
+
+        [Fact]
+        public void FormRowAndLinkHelpersKeepWhatTheyAreGiven()
+        {
+            Assert.Equal("Name<input />Required", FormRowHelper.FormRow(null, new { text = "Name" }, new { content = "<input />" }, new { message = "Required" }));
+            Assert.Equal("<a href=\"/Help\">Help</a>", LinkHelper.Link(null, "Help", new { href = "/Help" }));
+            Assert.Equal("<a class=\"more\" href=\"javascript:{}\">More</a>", LinkHelper.Link(null, "More", new { @class = "more" }));
         }
 
         /// <summary>Settings kept in a list, which enumerates them untyped.</summary>

@@ -155,11 +155,13 @@ namespace System.Web.Mvc
             }
             #endregion
 
+            fieldString = string.Format("{0}{1}", fieldString, validationMessageString);
+
             // WrapField
             if (fParams.Wrapper != null && !String.IsNullOrEmpty(fParams.Wrapper.ElementTag))
             {
                 TagBuilder div = new TagBuilder(fParams.Wrapper.ElementTag);
-                div.InnerHtml = string.Format("{0}{1}", fieldString, validationMessageString);
+                div.InnerHtml = fieldString;
 
                 // class 
                 if (fParams.Wrapper.ElementClass != null)

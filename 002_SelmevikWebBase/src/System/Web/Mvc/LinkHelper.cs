@@ -14,7 +14,7 @@ namespace System.Web.Mvc
         {
             Dictionary<string, string> parameters = ParseLinkParameters(param);
 
-            parameters.Add("href", !string.IsNullOrEmpty(href) ? href : "javascript:{}");
+            parameters["href"] = !string.IsNullOrEmpty(href) ? href : "javascript:{}";
 
             return helper.Link(linkContent, parameters);
         }
@@ -62,7 +62,7 @@ namespace System.Web.Mvc
                         result.Add(par.Key, par.Value.ToString());
                 }
             }
-            if (result.ContainsKey("href"))
+            if (!result.ContainsKey("href"))
             {
                 result.Add("href", "javascript:{}");
             }
