@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading;
+using Selmevik.Web.Base.MultilanguageEditor;
 using Xunit;
 
 namespace Selmevik.Tests
@@ -44,6 +45,28 @@ namespace Selmevik.Tests
                 Run("nginx", "-c " + folder + "/nginx.conf -s stop").WaitForExit();
                 server.Kill();
                 server.WaitForExit();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void LanguageFileJoinsItsEntriesWhateverTheCaseOfItsLanguage()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "resources-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "App_GlobalResources"));
+            var neutral = File.ReadAllText(Path.Combine(Site.Folder, "App_GlobalResources/MenuRender.resx"));
+            File.WriteAllText(Path.Combine(folder, "App_GlobalResources/MenuRender.resx"), neutral);
+            File.WriteAllText(Path.Combine(folder, "App_GlobalResources/MenuRender.de.resx"), neutral.Replace(">Sign out<", ">Abmelden<"));
+            try
+            {
+                var document = new TranslationDocument { Path = Path.Combine(folder, "Translations.resx") };
+                document.GenerateTranslationDocument(folder, new[] { "DE" });
+
+                var signOut = document.LoadFromResxFiles().Translations.Single(translation => translation.TranslationKey == "SignOut");
+                Assert.Equal("Abmelden", signOut.TranslationValue);
+            }
+            finally
+            {
                 Directory.Delete(folder, true);
             }
         }

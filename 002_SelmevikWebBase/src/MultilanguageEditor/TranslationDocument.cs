@@ -248,9 +248,10 @@ namespace Selmevik.Web.Base.MultilanguageEditor
                                             translation.Path = string.Copy(translation.Path.Replace(".resx", string.Empty).Replace(rootPath, string.Empty).Trim(System.IO.Path.DirectorySeparatorChar));
                                         }
 
-                                        if (langToPassThrough[p].ToString() != "default" && translation.Path.EndsWith("." + langToPassThrough[p]))
+                                        // The file was matched ignoring case, so its language suffix is too.
+                                        if (langToPassThrough[p].ToString() != "default" && translation.Path.EndsWith("." + langToPassThrough[p], StringComparison.OrdinalIgnoreCase))
                                         {
-                                            translation.Path = string.Copy(translation.Path.Replace("." + langToPassThrough[p], string.Empty).Replace(rootPath, string.Empty).Trim(System.IO.Path.DirectorySeparatorChar));
+                                            translation.Path = string.Copy(translation.Path.Remove(translation.Path.Length - langToPassThrough[p].ToString().Length - 1).Replace(rootPath, string.Empty).Trim(System.IO.Path.DirectorySeparatorChar));
                                         }
 
                                         translation.TranslationKey = enumerator.Key.ToString();
