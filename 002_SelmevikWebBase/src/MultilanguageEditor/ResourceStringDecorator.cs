@@ -424,6 +424,11 @@ function showDialog(assignedNumber, crc32Hash, languagesString, viewPath, key, o
 
     public class ResourceUpdateHandler : IHttpHandler 
     {
+        /// <summary>
+        /// Saves one request's translations at a time: each loads, changes and rewrites the files.
+        /// </summary>
+        private static readonly object UpdateLock = new object();
+
         public bool IsReusable
         {
             get { return true; }
@@ -445,7 +450,10 @@ function showDialog(assignedNumber, crc32Hash, languagesString, viewPath, key, o
                         {
                             var serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
                             var obj = serializer.Deserialize<List<Translation>>(context.Request["translations"]);
-                            UpdateDocument(obj);
+                            lock (UpdateLock)
+                            {
+                                UpdateDocument(obj);
+                            }
 
                             context.Response.Write("OK");
                         }
