@@ -276,6 +276,11 @@ function showDialog(assignedNumber, crc32Hash, languagesString, viewPath, key, o
 
                         if (!string.IsNullOrEmpty(resourceFile) && File.Exists(resourceFile))
                         {
+                            if (HttpContext.Current.Session["cachedResourceFiles"] == null)
+                            {
+                                HttpContext.Current.Session["cachedResourceFiles"] = new Dictionary<string, Dictionary<string, string>>();
+                            }
+
                             if (!((Dictionary<string, Dictionary<string, string>>)HttpContext.Current.Session["cachedResourceFiles"]).ContainsKey(resourceFile))
                             {
                                 ((Dictionary<string, Dictionary<string, string>>)HttpContext.Current.Session["cachedResourceFiles"]).Add(resourceFile, new Dictionary<string, string>());
