@@ -283,17 +283,19 @@ function showDialog(assignedNumber, crc32Hash, languagesString, viewPath, key, o
 
                             if (!((Dictionary<string, Dictionary<string, string>>)HttpContext.Current.Session["cachedResourceFiles"]).ContainsKey(resourceFile))
                             {
-                                ((Dictionary<string, Dictionary<string, string>>)HttpContext.Current.Session["cachedResourceFiles"]).Add(resourceFile, new Dictionary<string, string>());
+                                // Cached only once the whole file is read, so a failed read is retried.
+                                var entries = new Dictionary<string, string>();
 
                                 var rs = new ResXResourceReader(resourceFile);
                                 var rsenum = rs.GetEnumerator();
 
                                 while (rsenum.MoveNext())
                                 {
-                                    ((Dictionary<string, Dictionary<string, string>>)HttpContext.Current.Session["cachedResourceFiles"])[resourceFile].Add(rsenum.Key.ToString(), rsenum.Value.ToString());
+                                    entries.Add(rsenum.Key.ToString(), rsenum.Value.ToString());
                                 }
 
                                 rs.Close();
+                                ((Dictionary<string, Dictionary<string, string>>)HttpContext.Current.Session["cachedResourceFiles"]).Add(resourceFile, entries);
                             }
 
                             if (((Dictionary<string, Dictionary<string, string>>)HttpContext.Current.Session["cachedResourceFiles"])[resourceFile].ContainsKey(key))
