@@ -99,6 +99,7 @@ namespace Selmevik.Web.Base.Minifiers.UI.WebControls
 
         protected override void OnLoad(EventArgs e)
         {
+            base.OnLoad(e);
 
             FixJavscriptReferencePaths();
             AddJavascriptTemplate();
