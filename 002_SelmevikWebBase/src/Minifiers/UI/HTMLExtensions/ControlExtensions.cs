@@ -14,7 +14,7 @@ namespace Selmevik.Web.Base.Minifiers.UI.HTMLExtensions
         public static string TextBox(this HtmlHelper helper, string name, object value, string className, object htmlAttributes)
         {
             IDictionary<string, object> dict = new System.Web.Routing.RouteValueDictionary(htmlAttributes);
-            dict.Add(new KeyValuePair<string, object>("class", className));
+            dict["class"] = className;
             return helper.TextBox(name, value, dict).ToString();
 
         }
