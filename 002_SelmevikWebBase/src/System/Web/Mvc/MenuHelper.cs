@@ -24,11 +24,13 @@ namespace System.Web.Mvc
     public static class MenuHelper
     {
         /// <summary>
-        /// Static fields shared by every request. Each build overwrites them, so two menus built at
-        /// once can swap limiter instances between requests.
+        /// The limiters of the menu being built, one pair per thread, so menus that other requests
+        /// build at the same time do not swap them.
         /// </summary>
-        private static IMenuItemLimiter MenuItemLimiter { get; set; }
-        private static IMenuItemLimiter CustomMenuItemLimiter { get; set; }
+        [ThreadStatic]
+        private static IMenuItemLimiter MenuItemLimiter;
+        [ThreadStatic]
+        private static IMenuItemLimiter CustomMenuItemLimiter;
 
         public static string Menu(this HtmlHelper htmlhelper, RouteValueDictionary routeDictionary, string menuID, string themeName, string accountID)
         {
