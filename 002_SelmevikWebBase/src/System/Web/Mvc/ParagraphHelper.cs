@@ -103,13 +103,17 @@ namespace System.Web.Mvc
                 InnerHtml = labelParameters.LabelText
             };
 
-            // class and the extra attributes are applied only when a custom element tag is set.
-            // The default p tag ignores them.
+            // class, style and the extra attributes are applied only when a custom element tag is
+            // set. The default p tag ignores them.
             if (labelParameters.Wrapper != null && !string.IsNullOrEmpty(labelParameters.Wrapper.ElementTag))
             {
                 if (!string.IsNullOrEmpty(labelParameters.Wrapper.ElementClass))
                 {
                     tagBuilder.MergeAttribute("class", labelParameters.Wrapper.ElementClass);
+                }
+                if (!string.IsNullOrEmpty(labelParameters.Wrapper.ElementStyle))
+                {
+                    tagBuilder.MergeAttribute("style", labelParameters.Wrapper.ElementStyle);
                 }
                 if (labelParameters.Wrapper.AdditionalParameters != null)
                 {
