@@ -30,8 +30,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
                                                            routeData.DataTokens.ContainsKey("area") ? routeData.DataTokens["area"].ToString() : string.Empty, false,
                                                            routeData.Values, breadCrumbList))
             {
-                // Loading the plugin config may change the working directory, so it is saved here
-                // and restored afterwards.
+                // The working directory is saved here and restored afterwards.
                 string originalDirectory = Directory.GetCurrentDirectory();
                 var configFile = PluginLoaderHelper.GetConfigFile(codeBase,
                                                                   PluginSettingsFetcher.GetConfigFilePath(codeBase));

@@ -31,9 +31,8 @@ namespace Selmevik.Web.Base.Helpers.Extensions
                 // Look for the partials in the current app's AppConfig section
                 if (!PluginLoaderHelper.PopulatePartialsList(AppConfig.Instance.PartialsList, controller, action, routeData.DataTokens.ContainsKey("area") ? routeData.DataTokens["area"].ToString() : string.Empty, false, partialItemsList, null))
                 {
-                    // The working directory is saved because loading the plugin config can change
-                    // it. It is restored after the try, but only when no exception escapes the
-                    // catch.
+                    // The working directory is saved and restored after the try, but only when no
+                    // exception escapes the catch.
                     string currentDirectory = Directory.GetCurrentDirectory();
 
                     //i started from web then the ConfigurationManager in PluginLoaderHelper.GetConfigFile will throw exception if we don't have custom explodeconfiguration so

@@ -23,8 +23,8 @@ namespace Selmevik.Web.Base.Helpers.General
 
         /// <summary>
         /// Matches setting names case-insensitively across all plugins. The first entry whose theme
-        /// is empty or equals the session "Theme" wins. The working directory is restored
-        /// afterwards, because loading the config file can change it.
+        /// is empty or equals the session "Theme" wins. The working directory is saved and
+        /// restored around the lookup.
         /// </summary>
         public static object FetchSetting(string settingName, string codeBase, bool returnValueOnly)
         {
