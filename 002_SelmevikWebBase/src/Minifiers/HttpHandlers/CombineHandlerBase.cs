@@ -150,6 +150,14 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
             return fileHeader.ToString();
         }
 
+        /// <summary>
+        /// Only the site's own files are read; MapPath leaves ".." segments in place.
+        /// </summary>
+        private static bool IsInSite(string systemFullName)
+        {
+            return Path.GetFullPath(systemFullName).StartsWith(HttpRuntime.AppDomainAppPath, StringComparison.Ordinal);
+        }
+
         private string GetSingleFileResponse(HttpContext context, string file, bool minify)
         {
             if (string.IsNullOrEmpty(file))
@@ -192,8 +200,7 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
                 }
                 // Not lower-cased, here and below, for Linux: its file names are case-sensitive.
                 var systemFullName = HttpContext.Current.Server.MapPath(URL.StripQueryString(path));
-                // Only the site's own files are read; MapPath leaves ".." segments in place.
-                if (!Path.GetFullPath(systemFullName).StartsWith(HttpRuntime.AppDomainAppPath, StringComparison.Ordinal))
+                if (!IsInSite(systemFullName))
                     return "Access denied!";
 
                 if (File.Exists(systemFullName))
@@ -216,7 +223,7 @@ namespace Selmevik.Web.Base.Minifiers.HttpHandlers
                             path = URL.RootURL + context.Application[this.HandlerGlobalSettingKey].ToString().Replace("{theme}", "Default").Trim(new char[] { ' ', '/', '\\' }) + "/" + pathInTheme;
                         }
                         systemFullName = HttpContext.Current.Server.MapPath(URL.StripQueryString(path));
-                        if (!Path.GetFullPath(systemFullName).StartsWith(HttpRuntime.AppDomainAppPath, StringComparison.Ordinal))
+                        if (!IsInSite(systemFullName))
                             return "Access denied!";
 
                         if (File.Exists(systemFullName))
