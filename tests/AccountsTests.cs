@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Selmevik.Tests
@@ -151,8 +150,7 @@ namespace Selmevik.Tests
         /// </summary>
         private static HttpResponseMessage Submit(Site site, string page, string action)
         {
-            var token = Regex.Match(page, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
-            return site.Send(new HttpRequestMessage(HttpMethod.Post, action) { Content = new FormUrlEncodedContent(new Dictionary<string, string> { { "__RequestVerificationToken", token } }) });
+            return site.Send(new HttpRequestMessage(HttpMethod.Post, action) { Content = new FormUrlEncodedContent(new Dictionary<string, string> { { "__RequestVerificationToken", Site.Token(page) } }) });
         }
 
         /// <summary>

@@ -237,7 +237,7 @@ namespace Selmevik.Tests
             {
                 this.account = account;
                 this.Page = this.Site.SignIn(account + "/Account/MergeAccount", user, user + "-pass").Content.ReadAsStringAsync().Result;
-                this.token = Regex.Match(this.Page, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+                this.token = Site.Token(this.Page);
             }
 
             public string Get(string action)

@@ -86,6 +86,12 @@ namespace Selmevik.Tests
                 .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
         }
 
+        /// <summary>The anti-forgery token of the page's form.</summary>
+        public static string Token(string page)
+        {
+            return Regex.Match(page, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+        }
+
         public string Page(string path)
         {
             return this.Follow(this.Get(path)).Content.ReadAsStringAsync().Result;
