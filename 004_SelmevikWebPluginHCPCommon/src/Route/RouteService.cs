@@ -16,9 +16,7 @@ namespace Selmevik.Web.Plugin.HCP.Common.Route
         /// </summary>
         private RouteData getRouteData()
         {
-            var routeData = HttpContext.Current.Request.RequestContext.RouteData;
-
-            return routeData;
+            return HttpContext.Current.Request.RequestContext.RouteData;
         }
 
         public string GetAccountId()
