@@ -41,9 +41,7 @@ namespace Selmevik.Web.Plugin.HCP.Common.Provisioning
             // therefore follows that order.
             var properties = services.ServiceProperties?.Select(t => new SelmevikService.SelmevikServiceProperty(t.Key, t.Value)).ToList();
 
-            var selmevikService = new SelmevikService(services.ServiceName, services.Path, properties);
-
-            return selmevikService;
+            return new SelmevikService(services.ServiceName, services.Path, properties);
         }
     }
 }
