@@ -85,7 +85,7 @@ namespace Selmevik.Web.Base.Configs
         [GeneratedCode("ConfigurationSectionDesigner.CsdFileGenerator", "2.0.3.5")]
         public void Remove(global::Selmevik.Web.Base.Configs.AdditionalHighlightedAction additionalHighlightedAction) 
         {
-            BaseRemove(GetElementKey((ConfigurationElement)additionalHighlightedAction));
+            BaseRemove(GetElementKey(additionalHighlightedAction));
         }
 
         #endregion
@@ -140,7 +140,7 @@ namespace Selmevik.Web.Base.Configs
             }
             set
             {
-                this["controller"] = (global::System.String)value;
+                this["controller"] = value;
             }
         }
         #endregion
@@ -179,7 +179,7 @@ namespace Selmevik.Web.Base.Configs
             }
             set
             {
-                this["controllerNamespace"] = (global::System.String)value;
+                this["controllerNamespace"] = value;
             }
         }
         #endregion
@@ -200,7 +200,7 @@ namespace Selmevik.Web.Base.Configs
             }
             set
             {
-                this["controllerAssembly"] = (global::System.String)value;
+                this["controllerAssembly"] = value;
             }
         }
         #endregion

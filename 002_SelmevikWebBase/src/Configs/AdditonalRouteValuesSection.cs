@@ -85,7 +85,7 @@ namespace Selmevik.Web.Base.Configs
         [GeneratedCode("ConfigurationSectionDesigner.CsdFileGenerator", "2.0.3.5")]
         public void Remove(global::Selmevik.Web.Base.Configs.AdditionalRouteValues additionalRouteValues) 
         {
-            BaseRemove(GetElementKey((ConfigurationElement)additionalRouteValues));
+            BaseRemove(GetElementKey(additionalRouteValues));
         }
 
         #endregion

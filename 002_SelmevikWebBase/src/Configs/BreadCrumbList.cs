@@ -84,7 +84,7 @@ namespace Selmevik.Web.Base.Configs
         [GeneratedCode("ConfigurationSectionDesigner.CsdFileGenerator", "2.0.3.5")]
         public void Remove(global::Selmevik.Web.Base.Configs.BreadCrumbControllerViewData breadCrumbControllerViewData) 
         {
-            BaseRemove(GetElementKey((ConfigurationElement)breadCrumbControllerViewData));
+            BaseRemove(GetElementKey(breadCrumbControllerViewData));
         }
 
         #endregion

@@ -85,7 +85,7 @@ namespace Selmevik.Web.Base.Configs
         [GeneratedCode("ConfigurationSectionDesigner.CsdFileGenerator", "2.0.3.5")]
         public void Remove(global::Selmevik.Web.Base.Configs.MasterPageLocation masterPageLocation) 
         {
-            BaseRemove(GetElementKey((ConfigurationElement)masterPageLocation));
+            BaseRemove(GetElementKey(masterPageLocation));
         }
 
         #endregion
@@ -232,7 +232,7 @@ namespace Selmevik.Web.Base.Configs
             }
             set
             {
-                this["language"] = (global::System.String)value;
+                this["language"] = value;
             }
         }
         #endregion
