@@ -68,7 +68,7 @@ namespace Selmevik.Web.Base.Configs
         }
 
         [GeneratedCode("ConfigurationSectionDesigner.CsdFileGenerator", "2.0.3.5")]
-        public new global::Selmevik.Web.Base.Configs.AdditionalRouteValues this[object id] 
+        public global::Selmevik.Web.Base.Configs.AdditionalRouteValues this[object id] 
         {
             get
             {
