@@ -114,8 +114,8 @@ namespace Selmevik.Web.Base.ActionFilters
 
                 if (filterContext.HttpContext.Session["TranslationDocumentFull"] != null)
                 {
-                    var Path = filterContext.HttpContext.Server.MapPath("~/App_Data/" + MultilanguageEditorConfiguration.Instance.Filename);
-                    TranslationDocument documentFromResxFile = new TranslationDocument() { Path = Path };
+                    var resxPath = filterContext.HttpContext.Server.MapPath("~/App_Data/" + MultilanguageEditorConfiguration.Instance.Filename);
+                    TranslationDocument documentFromResxFile = new TranslationDocument() { Path = resxPath };
                     documentFromResxFile.LoadFromResxFiles();
 
                     TranslationDocument updatedDocument = filterContext.HttpContext.Session["TranslationDocumentFull"] as TranslationDocument;
@@ -129,7 +129,7 @@ namespace Selmevik.Web.Base.ActionFilters
                         {
                             // The saved document gets its path set to the current configured file
                             // before flushing.
-                            updatedDocument.Path = Path;
+                            updatedDocument.Path = resxPath;
                             updatedDocument.FlushToResxFiles();
                             filterContext.HttpContext.Session["TranslationDocumentFlushNeeded"] = false;
                         }
