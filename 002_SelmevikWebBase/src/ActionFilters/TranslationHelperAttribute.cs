@@ -15,8 +15,6 @@ namespace Selmevik.Web.Base.ActionFilters
     /// </summary>
     public class TranslationHelperAttribute : ActionFilterAttribute
     {
-        const string NameSpace = "http://schemas.microsoft.com/developer/msbuild/2003";
-
         public override void OnActionExecuting(ActionExecutingContext filterContext)
         {
         
