@@ -109,17 +109,17 @@ namespace Selmevik.Web.Base.ActionFilters
             // The interface is matched by simple name, so a same-named interface from another
             // namespace also matches. The direct cast then throws if that type is not this
             // IPluginFileLoader.
-            var pluginStuffLoaderInterface = assembly.GetTypes()
+            var pluginFileLoader = assembly.GetTypes()
                 .Where(t => t.GetInterface("IPluginFileLoader") != null)
                 .Select(t => (IPluginFileLoader)Activator.CreateInstance(t))
                 .FirstOrDefault();
 
             // When no provider exists, cssFilesList and jsFilesList are left unset, so views must
             // handle missing keys.
-            if (pluginStuffLoaderInterface != null)
+            if (pluginFileLoader != null)
             {
-                viewDataDictionary["cssFilesList"] = pluginStuffLoaderInterface.FetchCssFileNames(routeData);
-                viewDataDictionary["jsFilesList"] = pluginStuffLoaderInterface.FetchJavascriptFileNames(routeData);
+                viewDataDictionary["cssFilesList"] = pluginFileLoader.FetchCssFileNames(routeData);
+                viewDataDictionary["jsFilesList"] = pluginFileLoader.FetchJavascriptFileNames(routeData);
             }
         }
 
@@ -127,14 +127,14 @@ namespace Selmevik.Web.Base.ActionFilters
         {
             // Here "as" is used instead of a cast, so a type matched only by name gives null. If
             // that is the first match, FirstOrDefault returns null and nothing is stored.
-            var pluginStuffLoaderInterface = assembly.GetTypes()
+            var breadCrumbProvider = assembly.GetTypes()
                 .Where(t => t.GetInterface("IBreadCrumbProvider") != null)
                 .Select(t => Activator.CreateInstance(t) as IBreadCrumbProvider)
                 .FirstOrDefault();
 
-            if (pluginStuffLoaderInterface != null)
+            if (breadCrumbProvider != null)
             {
-                viewDataDictionary["breadCrumbList"] = pluginStuffLoaderInterface.FetchPageBreadCrumbItems(controller, action, routeData);
+                viewDataDictionary["breadCrumbList"] = breadCrumbProvider.FetchPageBreadCrumbItems(controller, action, routeData);
             }
         }
 
@@ -142,14 +142,14 @@ namespace Selmevik.Web.Base.ActionFilters
         {
             // Like the breadcrumb lookup, the first name match wins. A null from "as" makes the
             // partials lookup silently store nothing.
-            var pluginStuffLoaderInterface = assembly.GetTypes()
+            var partialsProvider = assembly.GetTypes()
                 .Where(t => t.GetInterface("IPartialsProvider") != null)
                 .Select(t => Activator.CreateInstance(t) as IPartialsProvider)
                 .FirstOrDefault();
 
-            if (pluginStuffLoaderInterface != null)
+            if (partialsProvider != null)
             {
-                viewDataDictionary["partialsList"] = pluginStuffLoaderInterface.FetchPagePartialItems(controller, action, routeData);
+                viewDataDictionary["partialsList"] = partialsProvider.FetchPagePartialItems(controller, action, routeData);
             }
         }
 
