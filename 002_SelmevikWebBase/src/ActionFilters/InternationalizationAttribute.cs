@@ -101,10 +101,10 @@ namespace Selmevik.Web.Base.ActionFilters
                         Type internationalizationProviderType = Type.GetType(string.Format("{0}.{1}, {2}", internationalizationProvider.ClassNamespace, internationalizationProvider.ClassName, internationalizationProvider.ClassAssembly));
                         if (internationalizationProviderType != null)
                         {
-                            IInternationaliazationProvider internationaliazationProvider = (IInternationaliazationProvider)Activator.CreateInstance(internationalizationProviderType);
-                            if (internationaliazationProvider != null)
+                            IInternationaliazationProvider provider = (IInternationaliazationProvider)Activator.CreateInstance(internationalizationProviderType);
+                            if (provider != null)
                             {
-                                CultureInfo cultureInfo = internationaliazationProvider.FetchCultureInfo();
+                                CultureInfo cultureInfo = provider.FetchCultureInfo();
                                 Thread.CurrentThread.CurrentCulture = cultureInfo;
                                 Thread.CurrentThread.CurrentUICulture = cultureInfo;
                                 // The culture name is split the same way as the default, so the
