@@ -195,24 +195,24 @@ namespace Selmevik.Web.Base.Authorization
                     // action take precedence.
                     if (string.IsNullOrEmpty(selmevikAuthorizationAttribute?.Operation) || string.IsNullOrEmpty(selmevikAuthorizationAttribute.Scope))
                     {
-                        var controllerSelmevikAuthAtributes = controllerType.GetCustomAttributes(typeof(SelmevikAuthorizationAttribute), true).FirstOrDefault() as SelmevikAuthorizationAttribute;
+                        var controllerAuthorizationAttribute = controllerType.GetCustomAttributes(typeof(SelmevikAuthorizationAttribute), true).FirstOrDefault() as SelmevikAuthorizationAttribute;
 
                         if (selmevikAuthorizationAttribute == null)
                         {
-                            selmevikAuthorizationAttribute = controllerSelmevikAuthAtributes;
+                            selmevikAuthorizationAttribute = controllerAuthorizationAttribute;
                         }
                         else
                         {
-                            if (controllerSelmevikAuthAtributes != null)
+                            if (controllerAuthorizationAttribute != null)
                             {
                                 if (string.IsNullOrEmpty(selmevikAuthorizationAttribute.Operation))
                                 {
-                                    selmevikAuthorizationAttribute.Operation = controllerSelmevikAuthAtributes.Operation;
+                                    selmevikAuthorizationAttribute.Operation = controllerAuthorizationAttribute.Operation;
                                 }
 
                                 if (string.IsNullOrEmpty(selmevikAuthorizationAttribute.Scope))
                                 {
-                                    selmevikAuthorizationAttribute.Scope = controllerSelmevikAuthAtributes.Scope;
+                                    selmevikAuthorizationAttribute.Scope = controllerAuthorizationAttribute.Scope;
                                 }
                             }
                         }
