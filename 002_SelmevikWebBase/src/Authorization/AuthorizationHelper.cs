@@ -144,8 +144,7 @@ namespace Selmevik.Web.Base.Authorization
 
                 // The empty account name makes IsAuthorized check by the item's scope rather than
                 // by account.
-                var isAuthorized = this.IsAuthorized(string.Empty, requiredOperations, menuItem.Scope, out reason);
-                return isAuthorized;
+                return this.IsAuthorized(string.Empty, requiredOperations, menuItem.Scope, out reason);
             }
 
             return false;
