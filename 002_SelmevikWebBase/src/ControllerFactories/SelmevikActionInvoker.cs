@@ -204,7 +204,7 @@ namespace Selmevik.Web.Base.ControllerFactories
                 // "A.B", which is a prefix match, so an earlier loaded "A.BC" would also be
                 // picked.
                 string[] actionInterceptorType = item.Type.Split(',');
-                if (actionInterceptorType.ToList().Count > 1)
+                if (actionInterceptorType.Length > 1)
                 {
                     var interceptor = item;
                     if (AppDomain.CurrentDomain.GetAssemblies().Any(
