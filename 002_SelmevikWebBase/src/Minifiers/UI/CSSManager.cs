@@ -128,9 +128,7 @@ namespace Selmevik.Web.Base.Minifiers.UI
                 sbStyles.Append(cssReference.ToString());
             }
 
-            string cssData = sbStyles.ToString();
-
-            return cssData;
+            return sbStyles.ToString();
         }
     }
 }
