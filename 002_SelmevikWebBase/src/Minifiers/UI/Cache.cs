@@ -117,9 +117,7 @@ namespace Selmevik.Web.Base.Minifiers.UI
         private static List<string> GetCachedItemList()
         {
             // Returns a fresh empty list when the tracking list has expired or was never stored.
-            var colItems = Get(CachedItemsListKey) as List<string> ?? new List<string>();
-
-            return colItems;
+            return Get(CachedItemsListKey) as List<string> ?? new List<string>();
         }
 
         private static void SaveCachedItemList(List<string> colList)
