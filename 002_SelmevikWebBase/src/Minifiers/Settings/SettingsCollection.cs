@@ -146,8 +146,7 @@ namespace Selmevik.Web.Base.Minifiers.Settings
         {
             try
             {
-                var result = Types.ToDate(GetValue(settingName), defaultValue);
-                return result.Value;
+                return Types.ToDate(GetValue(settingName), defaultValue).Value;
             }
             catch (InvalidOperationException)
             {
