@@ -172,7 +172,7 @@ namespace Selmevik.Web.Base.Minifiers.Settings
         /// <returns>String</returns>
         public string GetString(string settingName, string defaultValue)
         {
-            return Convert.ToString(GetValue<string>(settingName, defaultValue));
+            return GetValue<string>(settingName, defaultValue);
         }
 
         /// <summary>
