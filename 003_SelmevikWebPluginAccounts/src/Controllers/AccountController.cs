@@ -712,19 +712,19 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
                 string[] serviceArray = services.Split(new char[] { ',' });
                 string accountNumber = RouteData.Values["accountID"].ToString();
 
-                bool mysqlContentInformation = false;
-                bool mailContentInformation = false;
-                bool fileContentInformation = false;
-                bool required = false;
-                GeneralHelper.CheckServicesForTransfer(serviceArray, accountNumber, ref mysqlContentInformation, ref fileContentInformation, ref mailContentInformation, ref required, coreApi);
+                bool hasMailAccounts = false;
+                bool hasDatabase = false;
+                bool hasWebContent = false;
+                bool canTransferDomainAlias = false;
+                GeneralHelper.CheckServicesForTransfer(serviceArray, accountNumber, ref hasMailAccounts, ref hasWebContent, ref hasDatabase, ref canTransferDomainAlias, coreApi);
 
-                if (!required)
+                if (!canTransferDomainAlias)
                 {
                     jsonData = new { status = false, isContentFound = false, message = LocalizationHelpers.LocalResource(this, "MergeAccount", "InternalErrorMessage") };
                     return Json(jsonData, JsonRequestBehavior.AllowGet);
                 }
 
-                bool isContentFound = mysqlContentInformation || mailContentInformation || fileContentInformation || false;
+                bool isContentFound = hasMailAccounts || hasDatabase || hasWebContent || false;
                 jsonData = new { status = true, isContentFound = isContentFound, message = string.Empty };
             }
             catch (Exception ex)
