@@ -515,12 +515,12 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
                     string serviceName = service.name;
                     string serviceId = service.logicalId;
                     var matchingGroupService = groupServices.Where(m => m.ServiceName == service.name).FirstOrDefault();
-                    string friendlyName = string.Empty;
-                    string friendlyId = string.Empty;
-                    GeneralHelper.GetMergeableServiceProperty(matchingGroupService, service, out friendlyName, out friendlyId, coreApi);
+                    string propertyName = string.Empty;
+                    string propertyValue = string.Empty;
+                    GeneralHelper.GetMergeableServiceProperty(matchingGroupService, service, out propertyName, out propertyValue, coreApi);
 
-                    string serviceData = string.Format("{0}|{1}", friendlyName, friendlyId);
-                    string unpaidInvoice = SubscriptionHelper.HasServiceUnpaidInvoice(activeSubscriptions, serviceId, friendlyId).ToString();
+                    string serviceData = string.Format("{0}|{1}", propertyName, propertyValue);
+                    string unpaidInvoice = SubscriptionHelper.HasServiceUnpaidInvoice(activeSubscriptions, serviceId, propertyValue).ToString();
                     serviceList.Add(new string[] { string.Format("{0},{1}", serviceId, unpaidInvoice), serviceData, serviceName, unpaidInvoice });
                 }
 
