@@ -592,20 +592,20 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
                 }
 
                 string[] packageSplit = new string[2];
-                string packageTreeId = string.Empty;
-                string groupId = string.Empty;
+                string packageOption = string.Empty;
+                string packageFriendlyId = string.Empty;
                 if (GeneralHelper.IsMultiPackageEnabled() && !string.IsNullOrEmpty(packageData))
                 {
                     packageSplit = packageData.Split(new char[] { '|' });
-                    packageTreeId = packageSplit[0];
+                    packageOption = packageSplit[0];
                     if (packageSplit.Length == 2)
                     {
-                        groupId = packageSplit[1];
+                        packageFriendlyId = packageSplit[1];
                     }
                 }
 
                 //get package to bind the service on
-                string targetPackageId = SubscriptionHelper.GetPackageToBindServicesOn(accountNumber, account, packageTreeId, groupId,  new Dictionary<string, string>{
+                string targetPackageId = SubscriptionHelper.GetPackageToBindServicesOn(accountNumber, account, packageOption, packageFriendlyId,  new Dictionary<string, string>{
                     { "CreatedByMergeAccount", "true" }
                 });
 
