@@ -21,7 +21,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
                 commandExecutor.ExecuteCommand(new RemoveServiceCommand(targetMailSupport));
             }
 
-            targetMailSupport = commandExecutor.ExecuteCommand(new AddServiceCommand(sourceMailSupportTree.Service, null, targetParentService, targetAccount, null, newPackageId)) as ProvisioningService;
+            targetMailSupport = commandExecutor.ExecuteCommand(new AddServiceCommand(sourceMailSupportTree.Service, null, targetParentService, targetAccount, null, newPackageId));
             // Adding the mail support service is expected to create a MailDomain under it; First
             // throws if none exists.
             ProvisioningService targetMailDomain = (GeneralHelper.GetServicesByPath("MailDomain", string.Empty, targetMailSupport, targetAccount, commandExecutor.coreApi)).First();
@@ -103,7 +103,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
             {
                 { "Maildir", maildirPath },
             };
-            ProvisioningService mailAccount = commandExecutor.ExecuteCommand(new AddServiceCommand(sourceServiceTree.Service, propertiesToAlter, parentService, targetAccount)) as ProvisioningService;
+            ProvisioningService mailAccount = commandExecutor.ExecuteCommand(new AddServiceCommand(sourceServiceTree.Service, propertiesToAlter, parentService, targetAccount));
 
             // All children of the source mail account are copied under the new account regardless
             // of their type.
@@ -115,7 +115,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
 
         private static void AddMailForwarder(ServiceTree sourceServiceTree, ProvisioningService targetParentService, string targetAccount, CoreCommandExecutor commandExecutor)
         {
-            ProvisioningService forwarder = commandExecutor.ExecuteCommand(new AddServiceCommand(sourceServiceTree.Service, null, targetParentService, targetAccount)) as ProvisioningService;
+            ProvisioningService forwarder = commandExecutor.ExecuteCommand(new AddServiceCommand(sourceServiceTree.Service, null, targetParentService, targetAccount));
 
             // Only TargetEmail children of the forwarder are copied; other child types are
             // ignored.
@@ -156,7 +156,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
 
             // The organization lookup below runs on the freshly added Exchange support. It removes
             // every organization found there before the source ones are recreated.
-            targetMsExchangeMail = commandExecutor.ExecuteCommand(new AddServiceCommand(sourceServiceTree.Service, null, targetParentService, targetAccount)) as ProvisioningService;
+            targetMsExchangeMail = commandExecutor.ExecuteCommand(new AddServiceCommand(sourceServiceTree.Service, null, targetParentService, targetAccount));
 
             // Organizations the new Exchange support already holds are removed, so the copied ones
             // are not added alongside them.
@@ -183,7 +183,7 @@ namespace Selmevik.Web.Plugin.Accounts.Helpers
         private static void AddExchangeOrganization(ServiceTree sourceExchangeOrganization, ProvisioningService targetParentService, string targetAccount, CoreCommandExecutor commandExecutor)
         {
             //Create Exchagne organization service
-            ProvisioningService targetExchageOrganization = commandExecutor.ExecuteCommand(new AddServiceCommand(sourceExchangeOrganization.Service, null, targetParentService, targetAccount)) as ProvisioningService;
+            ProvisioningService targetExchageOrganization = commandExecutor.ExecuteCommand(new AddServiceCommand(sourceExchangeOrganization.Service, null, targetParentService, targetAccount));
 
             // Only MsExchangeMailbox children are copied; any other child of an organization is
             // skipped.
