@@ -5,6 +5,7 @@ namespace Selmevik.Web.Plugin.Accounts.Commands
     using System.Linq;
 
     using Selmevik.Web.Plugin.Accounts.Commands.Models;
+    using Selmevik.Web.Plugin.Accounts.ServiceCommands.Commands;
     using Selmevik.Web.Plugin.ServiceReferences.CoreAPI;
     using Selmevik.Web.Plugin.ServiceReferences;
     using Selmevik.Web.Plugin.Accounts.Helpers;
@@ -84,7 +85,7 @@ namespace Selmevik.Web.Plugin.Accounts.Commands
                         // Undoing a mail support removal re-parents the removals that were
                         // executed before it (indices 0 to commandsCounter-1) onto the current
                         // mail domain, so they are undone under the right parent.
-                        if (this.commands[commandsCounter].newService.name == "CsMailSupport" && this.commands[commandsCounter] is global::Selmevik.Web.Plugin.Accounts.ServiceCommands.Commands.RemoveServiceCommand)
+                        if (this.commands[commandsCounter].newService.name == "CsMailSupport" && this.commands[commandsCounter] is RemoveServiceCommand)
                         {
                             UpdateAccountsParentService(this.commands[commandsCounter], this.commands.GetRange(0, commandsCounter));
                         }
@@ -119,7 +120,7 @@ namespace Selmevik.Web.Plugin.Accounts.Commands
             // selected below.
             var mailDomain = GeneralHelper.GetServicesByPath("MailDomain", string.Empty, mailSupportCommand.newService, mailSupportCommand.newService.AccountOwnerId, this.coreApi).FirstOrDefault();
             var deeperCommands = commands
-                                    .Where(command => command is global::Selmevik.Web.Plugin.Accounts.ServiceCommands.Commands.RemoveServiceCommand 
+                                    .Where(command => command is RemoveServiceCommand 
                                         && ((command.sourceService.Parent.Parent != null && command.sourceService.Parent.Parent.logicalId == mailSupportCommand.sourceService.logicalId) 
                                         || accountTypes.Contains(command.sourceService.name)))
                                     .ToList();
