@@ -45,9 +45,9 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
                 AccountAPI.ISelmevikAccountApi selmevikAccountApiClient = SelmevikServiceChannelManager.GetAccountService();
                 AccountAPI.Account selmevikAccount = selmevikAccountApiClient.GetAccountById(new Guid(loggedAccount.Id));
 
-                data.Addresses.Add(ConvertAccount(selmevikAccount.MainAddress));
-                data.Addresses.Add(ConvertAccount(selmevikAccount.BillingAddress));
-                data.Addresses.Add(ConvertAccount(selmevikAccount.ShippingAddress));
+                data.Addresses.Add(ConvertAddress(selmevikAccount.MainAddress));
+                data.Addresses.Add(ConvertAddress(selmevikAccount.BillingAddress));
+                data.Addresses.Add(ConvertAddress(selmevikAccount.ShippingAddress));
 
                 data.HasBilling = selmevikAccount.MainAddressId != selmevikAccount.BillingAddressId ? true : false;
                 data.HasShipping = selmevikAccount.MainAddressId != selmevikAccount.ShippingAddressId ? true : false;
@@ -190,27 +190,27 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
             return Redirect(HttpContext.Application["HostingControlPanelRawURL"].ToString());
         }
 
-        private Billing.AccountAddress ConvertAccount(AccountAPI.AccountAddress selmevikAccount) 
+        private Billing.AccountAddress ConvertAddress(AccountAPI.AccountAddress selmevikAddress) 
         {
-            Billing.AccountAddress account = new Billing.AccountAddress();
+            Billing.AccountAddress address = new Billing.AccountAddress();
 
-            account.Id = selmevikAccount.Id.ToString();
-            account.LastName = selmevikAccount.LastName;
-            account.FirstName = selmevikAccount.FirstName;
-            account.Fax = selmevikAccount.Fax;
-            account.Email = selmevikAccount.Email;
-            account.Country = selmevikAccount.Country.Name;
-            account.CompanyName = selmevikAccount.CompanyName;
-            account.City = selmevikAccount.City;
-            account.Address2 = selmevikAccount.Address2;
-            account.Address = selmevikAccount.Address;
-            account.Mobile = selmevikAccount.Mobile;
-            account.PersonalNumber = selmevikAccount.CompanyNumber;
-            account.Phone = selmevikAccount.Phone;
-            account.Zip = selmevikAccount.Zip;
-            account.State = selmevikAccount.State;
+            address.Id = selmevikAddress.Id.ToString();
+            address.LastName = selmevikAddress.LastName;
+            address.FirstName = selmevikAddress.FirstName;
+            address.Fax = selmevikAddress.Fax;
+            address.Email = selmevikAddress.Email;
+            address.Country = selmevikAddress.Country.Name;
+            address.CompanyName = selmevikAddress.CompanyName;
+            address.City = selmevikAddress.City;
+            address.Address2 = selmevikAddress.Address2;
+            address.Address = selmevikAddress.Address;
+            address.Mobile = selmevikAddress.Mobile;
+            address.PersonalNumber = selmevikAddress.CompanyNumber;
+            address.Phone = selmevikAddress.Phone;
+            address.Zip = selmevikAddress.Zip;
+            address.State = selmevikAddress.State;
 
-            return account;
+            return address;
         }
 
 
