@@ -326,10 +326,10 @@ namespace Selmevik.Web.Plugin.Accounts.Controllers
             };
             // Criteria for the count call, taken from the numbers list rather than from the
             // statistics list.
-            var prepareFetchMeterStatisticNumbers = MeterManager.PrepareFetchMeterStatisticNumbers(accountStatsQueryItems, RouteData);
+            var accountStatsSearchCriteria = MeterManager.PrepareFetchMeterStatisticNumbers(accountStatsQueryItems, RouteData);
 
             AsyncManager.RegisterTask(
-                callback => numbersCoreService.BeginGetNumberOfServicesForAccount(prepareFetchMeterStatisticNumbers.ToArray(), RouteData.Values["accountID"].ToString(), callback, null),
+                callback => numbersCoreService.BeginGetNumberOfServicesForAccount(accountStatsSearchCriteria.ToArray(), RouteData.Values["accountID"].ToString(), callback, null),
                 ar =>
                 {
                     AsyncManager.Parameters["numberOfServicesForAccount"] = numbersCoreService.EndGetNumberOfServicesForAccount(ar);
