@@ -43,10 +43,10 @@ namespace Selmevik.Web.Plugin.Provisioning.Attributes
                     account = GetLoggedUserDetails(filterContext);
                     // A parent or account id that is not a valid GUID throws here, lands in the
                     // catch below, and the request proceeds without a redirect.
-                    Guid accountID = new Guid(account.ParentAccountId);
+                    Guid parentAccountID = new Guid(account.ParentAccountId);
                     Guid userAccountID = new Guid(account.Id);
 
-                    HttpContext.Current.Session[sessionKey] = ConfirmationHelper.ShouldRedirect(filterContext, accountID, userAccountID);
+                    HttpContext.Current.Session[sessionKey] = ConfirmationHelper.ShouldRedirect(filterContext, parentAccountID, userAccountID);
                 }
 
                 var shouldRedirect = (bool)HttpContext.Current.Session[sessionKey];
