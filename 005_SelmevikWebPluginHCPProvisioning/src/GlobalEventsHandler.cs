@@ -559,7 +559,7 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
 		/// </summary>
 		private static bool ResponseNeedsCaching(RouteInfo routeInfo)
 		{
-			Dictionary<string, Dictionary<string, List<string>>> noCacheActions = new Dictionary<string, Dictionary<string, List<string>>>
+			Dictionary<string, Dictionary<string, List<string>>> cachedActions = new Dictionary<string, Dictionary<string, List<string>>>
 			{
 				{
 					"VPS", new Dictionary<string, List<string>>
@@ -570,22 +570,22 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning
 			};
 
 			object routeAction;
-			object controllern;
-			object areat;
+			object routeController;
+			object routeArea;
 
             if (routeInfo.RouteData != null
-				&& routeInfo.RouteData.DataTokens.TryGetValue("area", out areat)
+				&& routeInfo.RouteData.DataTokens.TryGetValue("area", out routeArea)
 				&& routeInfo.RouteData.Values.TryGetValue("action", out routeAction)
-				&& routeInfo.RouteData.Values.TryGetValue("controller", out controllern)
+				&& routeInfo.RouteData.Values.TryGetValue("controller", out routeController)
 			)
 			{
-				foreach (KeyValuePair<string, Dictionary<string, List<string>>> area in noCacheActions)
+				foreach (KeyValuePair<string, Dictionary<string, List<string>>> area in cachedActions)
 				{
-					if (area.Key == areat.ToString())
+					if (area.Key == routeArea.ToString())
 					{
 						foreach (KeyValuePair<string, List<string>> controllerPath in area.Value)
 						{
-							if (controllerPath.Key == controllern.ToString())
+							if (controllerPath.Key == routeController.ToString())
 							{
 								if (controllerPath.Value.Any(itm => itm == routeAction.ToString()))
 								{
