@@ -108,11 +108,11 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 			var appConfigSection =
 				AppConfig.GetAppConfigSection(configFile);
 
-			var pluginSettings = ((System.Configuration.ConfigurationElementCollection)appConfigSection.PluginSettingsList).Cast<PluginSettingsPlugin>().ToList().Find(
+			var pluginSettings = appConfigSection.PluginSettingsList.Cast<PluginSettingsPlugin>().ToList().Find(
 				p => p.PluginName == pluginName);
 			if (pluginSettings != null) 
 			                    
-			    resultSettingsList.AddRange(((System.Configuration.ConfigurationElementCollection)pluginSettings).Cast<PluginSetting>());
+			    resultSettingsList.AddRange(pluginSettings.Cast<PluginSetting>());
 		}
                         catch(Exception ex) {
                             ActionTrail.HostingControlPanelLogger.LogHostingControlPanelException(ex);
