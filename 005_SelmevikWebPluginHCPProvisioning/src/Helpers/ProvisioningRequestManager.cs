@@ -69,12 +69,12 @@ namespace Selmevik.Web.Plugin.HCP.Provisioning.Helpers
 		public static List<ProvisioningRequest> GetRequests(DateTime fromTime, DateTime toTime, string accountId,
 			List<string> requestStatuses)
 		{
-			var asc = SelmevikServiceChannelManager.GetCoreService();
+			var coreService = SelmevikServiceChannelManager.GetCoreService();
 			var pagingInfo = new CoreAPI.PagingInfo();
 			pagingInfo.PageNumber = 0;
 			pagingInfo.PageSize = 0;
 
-			var provisioningRequests = asc.GetProvisioningRequestsByStatusAndTime(accountId, requestStatuses.ToArray(), fromTime,
+			var provisioningRequests = coreService.GetProvisioningRequestsByStatusAndTime(accountId, requestStatuses.ToArray(), fromTime,
 				toTime, ref pagingInfo);
 
 			return provisioningRequests.Select(
