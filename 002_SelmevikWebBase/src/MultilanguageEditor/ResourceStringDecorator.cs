@@ -565,7 +565,7 @@ function showDialog(assignedNumber, crc32Hash, languagesString, viewPath, key, o
             GlobalResourceFileName = globalResourceFileName;
             RouteValues = routeValues;
 
-            var hashString = new h<string, string>(Path, TranslationKey);
+            var hashString = new TranslationHashSource<string, string>(Path, TranslationKey);
             var serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
             var payload = serializer.Serialize(hashString);
             var data = TranslationDocument.StrToByteArray(payload);

@@ -5,9 +5,9 @@ namespace Selmevik.Web.Base.MultilanguageEditor
     /// match the anonymous type { path, translationKey } in TranslationDocument, so both serialise
     /// to the same JSON and give the same checksum.
     /// </summary>
-    public class h<T1, T2>
+    public class TranslationHashSource<T1, T2>
     {
-        public h(T1 path, T2 translationKey)
+        public TranslationHashSource(T1 path, T2 translationKey)
         {
             this.path = path;
             this.translationKey = translationKey;
