@@ -422,8 +422,7 @@ function showDialog(assignedNumber, crc32Hash, languagesString, viewPath, key, o
                     HttpContext.Current.Session["TranslationDocumentFlushNeeded"] = changes;
                 }
 
-                var str = issomeMessageUntranslated ? string.Format("^{0:0000}. {1}", translId, input) : string.Format("_{0:0000}. {1}", translId, input);
-                result = str;
+                result = issomeMessageUntranslated ? string.Format("^{0:0000}. {1}", translId, input) : string.Format("_{0:0000}. {1}", translId, input);
             }
             return result;
         }
