@@ -400,7 +400,7 @@ namespace Selmevik.Web.Base.MultilanguageEditor
             }
             else
             {
-                foundResxFiles.AddRange(Directory.GetFiles(rootDir, "*.resx", SearchOption.AllDirectories).Cast<string>().Select(s => System.IO.Path.GetFullPath(s)));
+                foundResxFiles.AddRange(Directory.GetFiles(rootDir, "*.resx", SearchOption.AllDirectories).Select(s => System.IO.Path.GetFullPath(s)));
             }
 
             return foundResxFiles;
