@@ -110,7 +110,7 @@ namespace Selmevik.Web.Base.MultilanguageEditor
             var serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
             foreach (string distLanguage in languages)
             {
-                var newResxWriter = new List<Translation>();
+                var translationsToWrite = new List<Translation>();
                 // Only the ".resx" in Path is replaced, e.g. "Site.resx" with "de" becomes
                 // "Site.de.resx"; a Path without ".resx" is reused unchanged for every language.
                 using (var resx = new ResXResourceWriter(Path.Replace(".resx", string.Format(".{0}.resx", distLanguage))))
@@ -119,13 +119,13 @@ namespace Selmevik.Web.Base.MultilanguageEditor
                     {
                         // Global resources are written once per global file and key; non-global
                         // entries are all kept.
-                        if (!translation.IsGlobalResource || (translation.IsGlobalResource && !newResxWriter.Any(item => item.IsGlobalResource && item.GlobalResourceFileName == translation.GlobalResourceFileName && item.TranslationKey == translation.TranslationKey)))
+                        if (!translation.IsGlobalResource || (translation.IsGlobalResource && !translationsToWrite.Any(item => item.IsGlobalResource && item.GlobalResourceFileName == translation.GlobalResourceFileName && item.TranslationKey == translation.TranslationKey)))
                         {
-                            newResxWriter.Add(translation);
+                            translationsToWrite.Add(translation);
                         }
                     }
 
-                    foreach (var translation in newResxWriter)
+                    foreach (var translation in translationsToWrite)
                     {
                         var jsonSerializedTranslation = serializer.Serialize(translation);
                         // The entry name is key plus checksum, e.g. "Title.1a2b3c4d", so equal
