@@ -462,10 +462,10 @@ namespace Selmevik.Web.Base.Helpers.General
                 );
 
             // The token cache must know its owning handler before the handler is registered.
-            sessionHandler.TokenCache.Owner = (Microsoft.IdentityModel.Tokens.SecurityTokenHandler)sessionHandler;
+            sessionHandler.TokenCache.Owner = sessionHandler;
             // This replaces the default session handler, so all session cookies use the
             // certificate transforms above.
-            e.ServiceConfiguration.SecurityTokenHandlers.AddOrReplace((Microsoft.IdentityModel.Tokens.SecurityTokenHandler)sessionHandler);
+            e.ServiceConfiguration.SecurityTokenHandlers.AddOrReplace(sessionHandler);
         }
 
         /// <summary>
