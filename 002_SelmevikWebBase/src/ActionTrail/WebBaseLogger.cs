@@ -48,14 +48,14 @@ namespace Selmevik.Web.Base.ActionTrail
         /// </param>
         public static void CreateActionTrailLog(string category, string applicationName, string actionName, string shortMessage, string account, string user, Dictionary<string, object> actionArguments)
         {
-            var prio = new LogEntry
+            var logEntry = new LogEntry
             {
                 EventId = 100,
                 Priority = 10,
                 Severity = TraceEventType.Information
             };
 
-            prio.Categories.Add(category);
+            logEntry.Categories.Add(category);
             // An authenticated principal's name is used even if it is empty. The IP comes only
             // from the principal's ip claim, never from request headers.
             var extendedLogData = new ActionTrailLogging.ExtendedLogData
@@ -78,8 +78,8 @@ namespace Selmevik.Web.Base.ActionTrail
                 }
             }
 
-            ActionTrailLogging.ActionTrailLogger.PrepareActionForLogging(prio, actionName, actionArguments, applicationName, extendedLogData);
-            Logger.Write(prio);
+            ActionTrailLogging.ActionTrailLogger.PrepareActionForLogging(logEntry, actionName, actionArguments, applicationName, extendedLogData);
+            Logger.Write(logEntry);
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace Selmevik.Web.Base.ActionTrail
         public static void CreateActionTrailExceptionLog(Exception ex, string applicationName, string account, string user, string shortMessage, List<string> categories)
         {
             // Exception entries start as Error severity.
-            var prio = new LogEntry
+            var logEntry = new LogEntry
             {
                 EventId = WebBaseLogger.EventId,
                 Priority = WebBaseLogger.ErrorPriority,
@@ -120,14 +120,14 @@ namespace Selmevik.Web.Base.ActionTrail
                 // Error.
                 if (statusCode == 401 || statusCode == 404)
                 {
-                    prio.Severity = TraceEventType.Verbose;
+                    logEntry.Severity = TraceEventType.Verbose;
                 }
             }
 
             // categories must not be null; each entry becomes a log category.
             foreach (string category in categories)
             {
-                prio.Categories.Add(category);
+                logEntry.Categories.Add(category);
             }
 
             var extendedLogData = new ActionTrailLogging.ExtendedLogData
@@ -148,8 +148,8 @@ namespace Selmevik.Web.Base.ActionTrail
                 }
             }
 
-            ActionTrailLogging.ActionTrailLogger.PrepareExceptionForLogging(prio, ex, applicationName, extendedLogData);
-            Logger.Write(prio);
+            ActionTrailLogging.ActionTrailLogger.PrepareExceptionForLogging(logEntry, ex, applicationName, extendedLogData);
+            Logger.Write(logEntry);
         }
 
         /// <summary>
