@@ -30,14 +30,14 @@ namespace Selmevik.Web.Base.AuditLog
         public static void CreateAuditLog(string applicationName, string actionType, string shortMessage, string account, string user, string objectId, Dictionary<string, object> actionArguments)
         {
             // Audit entries always go to the "Audit" category with Information severity.
-            var prio = new LogEntry
+            var logEntry = new LogEntry
             {
                 EventId = 100,
                 Priority = 10,
                 Severity = TraceEventType.Information
             };
 
-            prio.Categories.Add(ActivityLogCategory);
+            logEntry.Categories.Add(ActivityLogCategory);
             // The authenticated thread principal's name wins. The user argument is used only when
             // nobody is signed in or the name is empty.
             var logData = new ActionTrailLogging.ExtendedLogData
@@ -79,8 +79,8 @@ namespace Selmevik.Web.Base.AuditLog
             }
 
             // The action-trail library fills the entry with the action data before it is written.
-            ActionTrailLogging.AuditLogger.PrepareActionForLogging(prio, actionType, actionArguments, applicationName, logData);
-            Logger.Write(prio);
+            ActionTrailLogging.AuditLogger.PrepareActionForLogging(logEntry, actionType, actionArguments, applicationName, logData);
+            Logger.Write(logEntry);
         }
     }
 }
