@@ -181,7 +181,7 @@ namespace System.Web.Mvc
             TagBuilder liBuilder = new TagBuilder("li");
             TagBuilder childTagBuilder = new TagBuilder("a");
             TagBuilder childUlBuilder;
-            bool hasChildren = true;
+            bool hasLink = true;
 
             if (!string.IsNullOrEmpty(menuItem.CssClass))
             {
@@ -297,9 +297,9 @@ namespace System.Web.Mvc
             }
             else
             {
-                // An item with neither a route nor a URL is rendered as text only. hasChildren =
+                // An item with neither a route nor a URL is rendered as text only. hasLink =
                 // false later drops the anchor tag and keeps just its inner HTML.
-                hasChildren = false;
+                hasLink = false;
                 childTagBuilder.MergeAttribute("href", "#a");
                 // The label is inserted before the last '<' of HTMLWrapper. For example,
                 // "<span></span>" becomes "<span>Label</span>".
@@ -345,7 +345,7 @@ namespace System.Web.Mvc
                 }
 
                 liBuilder.InnerHtml += string.Compare(childTagBuilder.InnerHtml, string.Empty) != 0 ?
-                                        (hasChildren ? childTagBuilder.ToString() : childTagBuilder.InnerHtml) : string.Empty;
+                                        (hasLink ? childTagBuilder.ToString() : childTagBuilder.InnerHtml) : string.Empty;
                 liBuilder.InnerHtml += string.Compare(childUlBuilder.InnerHtml, string.Empty) != 0 ? childUlBuilder.ToString() : string.Empty;
 
                 if (string.Compare(liBuilder.InnerHtml, string.Empty) != 0)
