@@ -98,8 +98,8 @@ namespace System.Web.Mvc
             {
                 foreach (var param in from parameter in parameters
                                       select new RouteValueDictionary(parameter) into paramsDic
-                                      from imgParams in paramsDic
-                                      select imgParams)
+                                      from buttonParam in paramsDic
+                                      select buttonParam)
                 {
                     result.Add(param.Key, param.Value.ToString());
                 }
