@@ -83,7 +83,7 @@ namespace Selmevik.Web.Base.Helpers.General
         {
             // Becomes true once any partial matched, even when every match was then hidden by a
             // theme filter, so true does not mean the list grew.
-            var localPartials = false;
+            var partialsFound = false;
             foreach (ControllerViewData controllerViewData in partialsConfigList)
             {
                 // Controller and view accept an exact match or "*". Area is ignored for plugin
@@ -93,14 +93,14 @@ namespace Selmevik.Web.Base.Helpers.General
                     (string.Compare(controllerViewData.View, action) == 0 || string.Compare(controllerViewData.View, "*") == 0) &&
                     (isPluginConfigFile || string.Compare(controllerViewData.Area, area) == 0 || string.Compare(controllerViewData.Area, "*") == 0))
                 {
-                    foreach (var containers in controllerViewData)
+                    foreach (var partialsContainer in controllerViewData)
                     {
                         // An empty container collects partials from every container; a named one
                         // collects only that container.
-                        if (string.IsNullOrEmpty(container) || string.Compare(container, containers.Name) == 0)
+                        if (string.IsNullOrEmpty(container) || string.Compare(container, partialsContainer.Name) == 0)
                         {
-                            var containerName = containers.Name;
-                            foreach (var prt in containers)
+                            var containerName = partialsContainer.Name;
+                            foreach (var prt in partialsContainer)
                             {
                                 var prtData = prt;
                                 // Resolves the area by finding the route whose first registered
@@ -151,7 +151,7 @@ namespace Selmevik.Web.Base.Helpers.General
                                     });
 
                                 }
-                                localPartials = true;
+                                partialsFound = true;
                             }
 
                             // With a named container, only the first container with that name
@@ -163,7 +163,7 @@ namespace Selmevik.Web.Base.Helpers.General
                 }
             }
             
-            return localPartials;
+            return partialsFound;
         }
 
         /// <summary>
